@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class TipData
+{
+    public string tip;
+    public Sprite image;
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using Events;
+using TeamUtility.IO;
+//Handle teleport transition with white screen fade
+public class SubwayController : MSingleton<SubwayController>
+{
+    public void StartTeleport()
+    {
+        GlobalMessenger.OnTeleportStart();
+        FadeScreenController.Instance.FadeInWhite(delegate
+        {
+            GlobalMessenger.OnTeleportMiddle();
+            FadeScreenController.Instance.FadeOutWhite(GlobalMessenger.OnTeleportEnd.Invoke);
+        }
+        );
+    }
+}

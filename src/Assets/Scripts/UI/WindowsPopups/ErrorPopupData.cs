@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ErrorPopupData {
+
+	public ErrorCode code;
+
+	public ErrorPopupData(ErrorCode code) {
+		this.code = code;
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class LightBoltData
+{
+    public Animator anim;
+    public SpriteRenderer ren;
+}

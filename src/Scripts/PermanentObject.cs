@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PermanentObject : MonoBehaviour
+{
+    void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+}
