@@ -23,7 +23,7 @@ public class UI_MoreGamesButton : MonoBehaviour
     }
 
     public void OnButtoOpen() {
-        PribeNex.CoreAnalytics.CrossPlatformClick(productName);
+        AnalyticsManager.CrossPlatformClick(productName);
         Application.OpenURL(_url);
     }
 }

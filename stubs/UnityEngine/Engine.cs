@@ -81,17 +81,23 @@ namespace UnityEngine
             Broadcast("OnGUI");
             Input.keysDown.Clear();
             foreach (var d in timedDestroys.Where(d => d.due <= Time.time).ToList()) { timedDestroys.Remove(d); destroys.Add(d.obj); }
-            while (destroys.Count > 0)
-            {
-                var list = destroys.ToList();
-                destroys.Clear();
-                list.ForEach(DestroyNow);
-            }
+            FlushDestroys();
             if (pendingScene >= 0)
             {
                 int scene = pendingScene;
                 pendingScene = -1;
                 LoadScene(scene);
+                FlushDestroys();
+            }
+        }
+
+        static void FlushDestroys()
+        {
+            while (destroys.Count > 0)
+            {
+                var list = destroys.ToList();
+                destroys.Clear();
+                list.ForEach(DestroyNow);
             }
         }
 

@@ -1,4 +1,3 @@
-using MSingletone;
 using PribeNex;
 using UnityEngine;
 

@@ -9,7 +9,8 @@ public enum Sfx_Sequence
     TapItem,
     Tap,
     Swipe,
-    Reward
+    Reward,
+    carHorn
 }
 
 public enum Sfx_Single
@@ -45,19 +46,49 @@ public enum Sfx_Single
     MUSIC_LevelComplete,
     MUSIC_LevelFail,
     MUSIC_LevelStart,
+    ActivatePowerup,
+    ActivateShield_A,
+    Aplause,
+    BounceWall,
+    BtnIn,
+    BtnOut,
+    Explosion,
+    GetHit,
+    HitGlass,
+    JetLoop,
+    Jump,
+    MagicDust,
+    mb_A,
+    mb_B,
+    MysteryBoxPrize,
+    PauseCounter,
+    PortalOut,
+    ScoreLoop,
+    Shoot,
+    SmallExplosion,
+    Swipe,
+    Tap,
+    TapGlass,
+    Tornado,
+    TutorialStepDone,
+    Warning,
+    WindLoop,
 }
 
 public enum Sfx_Random
 {
     RandomClap,
     RandomSlide,
-    RandomPoints
+    RandomPoints,
+    Light,
+    PopupShowHide
 }
 
 public enum Sfx_Ambient
 {
     MusicLoop,
-    Wind
+    Wind,
+    Town
 }
 
 public enum Sfx_MainMusic

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Events;
 
 //Manage boost buttons in pregame menu
 public class PreLevelBoostManager : MonoBehaviour

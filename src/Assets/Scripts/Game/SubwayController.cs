@@ -1,6 +1,4 @@
 using UnityEngine;
-using Events;
-using TeamUtility.IO;
 //Handle teleport transition with white screen fade
 public class SubwayController : MSingleton<SubwayController>
 {

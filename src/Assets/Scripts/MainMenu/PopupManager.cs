@@ -36,7 +36,7 @@ public class PopupManager : MSingleton<PopupManager>
         currentPopups--;
     }
 
-    public System.Action CreateWaitingPopup(string text, bool allowQuit)
+    public System.Action CreateWaitingPopup(string text, bool allowQuit = false)
     {
         if (_containerPopups == null)
         {

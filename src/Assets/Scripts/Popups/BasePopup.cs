@@ -27,7 +27,7 @@ public abstract class BasePopup : MonoBehaviour
         StartCoroutine("AnimateCanvases");
     }
 
-    public virtual void HidePopup(System.Action finaly)
+    public virtual void HidePopup(System.Action finaly = null)
     {
         _finalAction = finaly;
         isShowed = false;

@@ -2,8 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 
-public class Powerup : MonoBehaviour, IInteractiveObject
+public class Powerup : BaseInteractiveObject, IInteractiveObject
 {
+    public override InteractiveObjectType Type { get { return InteractiveObjectType.Item; } protected set { } }
+
     private GameObject _currentSkin;
     private static readonly List<Powerup> _spawnedPowerups = new List<Powerup>();
 
@@ -21,7 +23,7 @@ public class Powerup : MonoBehaviour, IInteractiveObject
         _powerupManager = Fasade.Instance.powerupManager;
     }
 
-    public void Activate()
+    public override void Activate()
     {
         GlobalMessenger.OnPowerupActivated += OnPowerupActivated;
 
@@ -72,7 +74,7 @@ public class Powerup : MonoBehaviour, IInteractiveObject
         }
     }
 
-    public void Deactivate()
+    public override void Deactivate()
     {
         GlobalMessenger.OnPowerupActivated -= OnPowerupActivated;
         _spawnedPowerups.Remove(this);
@@ -83,7 +85,7 @@ public class Powerup : MonoBehaviour, IInteractiveObject
         gameObject.SetActive(false);
     }
 
-    public void Consume()
+    public override void Consume()
     {
         Fasade.Instance.fxController.CreateCollectPowerupFx(transform.position + Vector3.up * 2);
 
@@ -91,7 +93,7 @@ public class Powerup : MonoBehaviour, IInteractiveObject
         Deactivate();
     }
 
-    public void Destroy()
+    public override void Destroy()
     {
         GlobalMessenger.OnPowerupActivated -= OnPowerupActivated;
     }

@@ -5,7 +5,8 @@ using UnityEngine;
 public enum ShakeType
 {
     GetHit,
-    Revive
+    Revive,
+    SmallHit
 }
 
 [Serializable]

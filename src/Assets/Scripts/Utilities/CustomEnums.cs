@@ -5,7 +5,8 @@ public enum CollectableItemType
     MysteryBox,
     Letter,
     Lolipop,
-    Portal//hidden in spawn scriptableObjecct
+    Portal,//hidden in spawn scriptableObjecct
+    UniqueSkinPart
 }
 //Main enum for spawnables and world items
 public enum FxType
@@ -26,11 +27,6 @@ public enum AchievementType
     Ach_CollectLolipops = 10
 }
 
-public enum EnviroWorldType
-{
-    Town,
-    Village
-}
 //******API tyoes
 //UI and API info
 public enum ErrorCode

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Events;
 
 //Handle special fx
 public class FxController : MonoBehaviour,IProgressionObject

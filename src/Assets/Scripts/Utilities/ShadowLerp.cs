@@ -1,5 +1,4 @@
 using UnityEngine;
-using Events;
 //Follow target on ground level
 public class ShadowLerp : MonoBehaviour
 {

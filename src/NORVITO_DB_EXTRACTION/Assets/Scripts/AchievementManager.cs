@@ -11,7 +11,7 @@ public class AchievementManager : MSingleton<AchievementManager>
     public CurrentAchievements currentAchievements;
     public Action onAchievementUnlocked;
 
-    public void UpdateAchievement(AchievementType type, int amount, bool forceOverride)
+    public void UpdateAchievement(AchievementType type, int amount, bool forceOverride = false)
     {
         int id = (int)type;
         bool needToSave = false;

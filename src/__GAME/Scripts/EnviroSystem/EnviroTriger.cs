@@ -11,7 +11,7 @@ public class EnviroTriger : MonoBehaviour {
     }
 
     private void OnQualityChanged() {
-        if (MSingleton<QualityManager>.Instance.curerentQualityProfile == QualityProfile.HIGH) {
+        if (MSingleton<QualityManager>.Instance.curerentQualityProfile == QualityProfile.High) {
             foreach (var r in qualityProfiledObjecrs) {
                 r.enabled = true;
             }

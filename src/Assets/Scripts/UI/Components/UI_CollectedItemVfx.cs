@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MSingletone;
 
 public class UI_CollectedItemVfx : MSingleton<UI_CollectedItemVfx>
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MSingletone;
 using PribeNex;
 using MUI;
 using UnityEngine;
@@ -219,7 +218,7 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 			else
 			{
 				MSingleton<PopupManager>.Instance.CreatePopup<MysteryBoxPopupPopupData>(
-					MSingletone.PopupType.MysteryBox,
+					PopupType.MysteryBox,
 					new MysteryBoxPopupPopupData(null)
 				);
 			}

@@ -81,7 +81,7 @@ public class DailyBonusPopup : BasePopup {
 	}
 
 	private void DailyBonusReadyToClaimResponse() {
-		buttonLabel.text = MSingleton<GameData>.Instance.hasDailyBonusToClaim ? Language.Get("_CLAIM") : Language.Get("_CLOSE");
+		buttonLabel.text = MSingleton<GameData>.Instance.hasDailyBonusToClaim ? Language.Get("__CLAIM") : Language.Get("__CLOSE");
 		_bonusDay = MSingleton<GameData>.Instance.DailyBonusMultipler.Value;
 	}
 

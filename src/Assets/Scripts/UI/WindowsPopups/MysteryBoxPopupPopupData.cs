@@ -4,7 +4,7 @@ public class MysteryBoxPopupPopupData  {
 
 	public System.Action onDone;
 
-	public MysteryBoxPopupPopupData(System.Action onDone) {
+	public MysteryBoxPopupPopupData(System.Action onDone = null) {
 		this.onDone = onDone;
 	}
 }

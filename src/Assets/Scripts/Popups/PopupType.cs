@@ -1,0 +1,23 @@
+public enum PopupType
+{
+    BuySingleItem,
+    ChangeLog,
+    DaillyChallange,
+    DailyBonus,
+    Error,
+    FacebookConnect,
+    FacebookGroup,
+    MoreGames,
+    MysteryBox,
+    NewSkin,
+    QuitPopup,
+    SimplePopup,
+    TournamentPrizes,
+    TournamentResult,
+    WeeklyChallenge,
+    Revive,
+    RateUs,
+    SetName,
+    NewHighscore,
+    Update
+}

@@ -1,0 +1,5 @@
+public enum SkinAbility
+{
+    None,//no ability, no bonus
+    coins10PercentMore
+}

@@ -1,0 +1,14 @@
+public enum UIGamePlayPanel
+{
+    Empty,
+    MainMenu,
+    InGame,
+    PauseGame,
+    ResultScreen,
+    Shop,
+    Settings,
+    LeaderBoards,
+    Contest,
+    Awards,
+    Zombies
+}

@@ -1,0 +1,6 @@
+//Names are animator states
+public enum ScreenBloomType
+{
+    Quick,
+    Long
+}

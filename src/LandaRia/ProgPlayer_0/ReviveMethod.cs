@@ -1,0 +1,5 @@
+public enum ReviveMethod
+{
+    Gem,
+    VdoAd
+}

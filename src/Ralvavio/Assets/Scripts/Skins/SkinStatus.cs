@@ -1,0 +1,7 @@
+public enum SkinStatus
+{
+    Selected,
+    CanBeSelected,
+    CanBePurchased,
+    NoActionAvailable
+}

@@ -1,0 +1,9 @@
+public enum TutorialStep
+{
+    EverythingLocked,
+    SwipeLeft,
+    SwipeRight,
+    SwipeUp,
+    SwipeDown,
+    FinishTutorial
+}

@@ -1,0 +1,9 @@
+namespace PribeNex
+{
+    public enum ImpactFeedback
+    {
+        Light,
+        Medium,
+        Heavy
+    }
+}

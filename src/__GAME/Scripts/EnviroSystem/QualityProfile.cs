@@ -1,0 +1,5 @@
+public enum QualityProfile
+{
+    Low,
+    High
+}

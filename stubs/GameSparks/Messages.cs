@@ -1,0 +1,21 @@
+// Stand-in for the GameSparks pushed messages: the backend pushes GlobalRankChangedMessage when a session lifts the player's global rank.
+using System;
+
+namespace GameSparks.Api.Messages
+{
+    public class GlobalRankChangedMessage
+    {
+        public static Action<GlobalRankChangedMessage> Listener;
+
+        public string LeaderboardShortCode { get; private set; }
+        public int OldRank { get; private set; }
+        public int NewRank { get; private set; }
+
+        internal GlobalRankChangedMessage(string leaderboardShortCode, int oldRank, int newRank)
+        {
+            LeaderboardShortCode = leaderboardShortCode;
+            OldRank = oldRank;
+            NewRank = newRank;
+        }
+    }
+}

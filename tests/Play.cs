@@ -1,0 +1,85 @@
+// Test helper: one game started through the host's scene building, in a data folder of its own, driven by typed commands.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using BuddyDash.Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BuddyDash.Tests
+{
+    public sealed class Play : IDisposable
+    {
+        public readonly Game Game;
+        public readonly List<string> Log = new List<string>();
+        public readonly string Data = Path.Combine(Path.GetTempPath(), "buddydash-tests", Guid.NewGuid().ToString("N"));
+
+        // A new player; by default past the tutorial (kept in PlayerPrefs, as the game keeps it) and named.
+        public Play(bool tutorialDone = true, Action<Settings> configure = null, bool named = true)
+        {
+            var settings = new Settings { DataFolder = Data };
+            configure?.Invoke(settings);
+            ResetStatics();
+            Application.persistentDataPath = Data;
+            if (tutorialDone) PlayerPrefs.SetInt("IS_IN_TUTORIAL_2", 0);
+            Game = new Game(settings);
+            Game.Output += Log.Add;
+            Game.Start();
+            Run("wait 1");
+            if (named) Run("type Tester", "click SetNamePopup.OnClick", "wait 0.5");
+        }
+
+        // The game's statics that a new process would start without.
+        private static void ResetStatics()
+        {
+            const BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+            ((System.Collections.IList)typeof(Powerup).GetField("_spawnedPowerups", flags).GetValue(null)).Clear();
+            typeof(IapManager).GetField("m_StoreController", flags).SetValue(null, null);
+            typeof(IapManager).GetField("m_StoreExtensionProvider", flags).SetValue(null, null);
+            Coin._currentLerpSpeed = 10f;
+        }
+
+        public void Run(params string[] commands)
+        {
+            foreach (string c in commands) Assert.True(Game.Execute(c), "the game quit at: " + c);
+        }
+
+        // Frames until the condition holds; false when it never did within the time.
+        public bool Until(Func<bool> condition, float seconds)
+        {
+            for (float t = 0; t < seconds; t += Engine.FrameTime)
+            {
+                if (condition()) return true;
+                Engine.Step();
+            }
+            return condition();
+        }
+
+        public string Screen()
+        {
+            return Game.Screen();
+        }
+
+        // The value of a visible text, by the end of its path in the screen listing.
+        public string Text(string path)
+        {
+            string line = Screen().Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Split(": ")[0].EndsWith(path));
+            return line?.Substring(line.IndexOf(": ") + 2);
+        }
+
+        public int Number(string path)
+        {
+            return int.Parse(Text(path));
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            try { Directory.Delete(Data, true); } catch (IOException) { }
+        }
+    }
+}
