@@ -37,7 +37,7 @@ namespace BuddyDash.Host
             foreach (var pair in Settings.RemoteSettings) Engine.RemoteSettingsValues[pair.Key] = pair.Value;
             Scenes.Register(Settings);
             Engine.LoadScene(0);
-            Engine.Step();
+            Engine.Run(1f);
         }
 
         // Carries out one typed command; false once the game has quit.

@@ -252,14 +252,7 @@ namespace BuddyDash.Host
 
             ui.ViewReferences = new MBaseView[] { empty, menu, inGame, pause, result, settings, shop, leaderboards, contest, awards };
 
-            Go("TopBar", ct).Add<UiTopBar>(t =>
-            {
-                t.coinsLabel = Label((t.coinContainer = Go("coinContainer", t.transform)).transform, "coinsLabel");
-                t.tokensLabel = Label((t.tokenContainer = Go("tokenContainer", t.transform)).transform, "tokensLabel");
-                t.shieldLabel = Label((t.shieldContainer = Go("shieldContainer", t.transform)).transform, "shieldLabel");
-                t.scoreMultiplierLabel = Label((t.scoreMultiplierContainer = Go("scoreMultiplierContainer", t.transform)).transform, "scoreMultiplierLabel");
-                t.permanentDoubleCoinIcon = Go("permanentDoubleCoinIcon", (t.doubleCoinContainer = Go("doubleCoinContainer", t.transform)).transform);
-            });
+            Go("TopBar", ct).Add<UiTopBar>();
             Go("DailyWordNotification", ct).Add<DailyWordMissionNitification>(n => n.animator = Anim(n.gameObject, null, true,
                 State("Show", 2.5f, "OnPopupHided").Event(0f, "PlaySlideSound")));
             var vfx = Go("CollectedItemVfx", ct);

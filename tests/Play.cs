@@ -4,9 +4,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using BuddyDash.Host;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -29,12 +31,11 @@ namespace BuddyDash.Tests
             Game = new Game(settings);
             Game.Output += Log.Add;
             Game.Start();
-            Run("wait 1");
             if (named) Run("type Tester", "click SetNamePopup.OnClick", "wait 0.5");
         }
 
         // The game's statics that a new process would start without.
-        private static void ResetStatics()
+        internal static void ResetStatics()
         {
             const BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
             ((System.Collections.IList)typeof(Powerup).GetField("_spawnedPowerups", flags).GetValue(null)).Clear();
@@ -57,6 +58,42 @@ namespace BuddyDash.Tests
                 Engine.Step();
             }
             return condition();
+        }
+
+        public void StartRun()
+        {
+            Run("click UI_Panel_MainMenu.OnButtonPlay");
+        }
+
+        public static bool Dead()
+        {
+            return Object.FindObjectOfType<RevivePopup>() != null;
+        }
+
+        // An obstacle of the blocks not in use, put in a lane ahead of the runner (-1 left, 0 middle, 1 right).
+        public static Obstacle PlaceObstacle(string name, int lane, float ahead)
+        {
+            var obstacle = Fasade.Instance.interactiveManager.blocks.SelectMany(b => b.interactiveObjects).OfType<Obstacle>()
+                .First(o => o.name == name && !o.gameObject.activeSelf);
+            obstacle.Activate();
+            obstacle.transform.position = new Vector3(lane * 2.5f, 0, Fasade.Instance.playerController.transform.position.z + ahead);
+            return obstacle;
+        }
+
+        public static T Find<T>() where T : Object
+        {
+            return Object.FindObjectOfType<T>();
+        }
+
+        // Edits this player's record on the backend stand-in, then logs in again as a reload of the game does.
+        public void Record(Action<JsonObject> edit)
+        {
+            string path = Path.Combine(Data, "gamesparks", GameData.gsUserID + ".json");
+            var record = (JsonObject)JsonNode.Parse(File.ReadAllText(path));
+            edit(record);
+            File.WriteAllText(path, record.ToJsonString());
+            Fasade.Instance.gamePlayManager.ReloadGame();
+            Run("wait 2");
         }
 
         public string Screen()

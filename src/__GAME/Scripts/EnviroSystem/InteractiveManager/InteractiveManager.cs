@@ -12,7 +12,7 @@ public class InteractiveManager : MonoBehaviour, IProgressionObject
     public float blockLength = 40f;
     public float firstBlockDistance = 30f;
     public float spawnDistance = 120f;
-    public float removeDistance = 20f;
+    public float removeDistance = 70f;
 
     private Transform _player;
     private readonly List<InteractiveBlock> _activeBlocks = new List<InteractiveBlock>();

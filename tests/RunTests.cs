@@ -1,0 +1,129 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace BuddyDash.Tests
+{
+    public class RunTests
+    {
+        private static bool Stopped() { return Time.timeScale == 0; }
+
+        [Fact]
+        public void FirstStart_IsTheTutorial_OneSwipeUnlockedAtATime_AndItsEndIsKept()
+        {
+            using (var play = new Play(tutorialDone: false))
+            {
+                play.StartRun();
+                foreach (string swipe in new[] { "left", "right", "up", "down" })
+                {
+                    Assert.True(play.Until(Stopped, 10), "the run stops for the swipe " + swipe);
+                    Assert.Contains("tutorial: swipe " + swipe, play.Screen());
+                    play.Run("swipe " + (swipe == "left" ? "right" : "left"), "wait 0.5");
+                    Assert.True(Stopped(), "a locked swipe does nothing");
+                    play.Run("swipe " + swipe);
+                    Assert.True(play.Until(() => !Stopped(), 1));
+                }
+                Assert.True(play.Until(() => !TutorialManager.IS_IN_TUTORIAL, 10));
+                Assert.False(Play.Dead());
+                Assert.Equal(0, PlayerPrefs.GetInt("IS_IN_TUTORIAL_2", 1));
+            }
+        }
+
+        [Fact]
+        public void ARunToTheResult_CountsItsScoreAndCoins_AndTheMenuShowsTheCoinsAdded()
+        {
+            using (var play = new Play())
+            {
+                int coinsBefore = play.Number("TopBar/coinsLabel");
+                play.StartRun();
+                play.Run("swipe left", "wait 2", "swipe right");
+                Assert.True(play.Until(Play.Dead, 60));
+                int score = play.Number("InGame/scoreLabel"), coins = play.Number("InGame/coinsLabel");
+                Assert.True(score > 0 && coins > 0);
+
+                play.Run("wait 0.5", "key Escape");
+                Assert.True(play.Until(() => play.Screen().StartsWith("panel: ResultScreen"), 10));
+                play.Run("wait 2");
+                Assert.Equal(score, play.Number("Result/sessionScore"));
+                Assert.Equal(coins, play.Number("Result/sessionCoins"));
+
+                play.Run("click UI_Panel_Result.OnButtonContinue", "wait 1");
+                Assert.StartsWith("panel: MainMenu", play.Screen());
+                Assert.Equal(coinsBefore + coins, play.Number("TopBar/coinsLabel"));
+            }
+        }
+
+        [Fact]
+        public void ReviveWithGems_CostsOneGem_AndTheNextOneTwo()
+        {
+            using (var play = new Play())
+            {
+                play.StartRun();
+                Assert.True(play.Until(Play.Dead, 60));
+                play.Run("wait 0.5", "click RevivePopup.OnBtnRevive", "wait 1");
+                Assert.False(Play.Dead());
+                Assert.Equal(9, play.Number("TopBar/tokensLabel"));
+                Assert.True(play.Until(Play.Dead, 120));
+                play.Run("wait 0.5");
+                Assert.Equal("2", play.Text("revivePriceLabel"));
+            }
+        }
+
+        [Fact]
+        public void PauseStopsTheRun_ResumeCountsDownAndGoesOn_MenuEndsIt()
+        {
+            using (var play = new Play())
+            {
+                play.StartRun();
+                play.Run("wait 2", "key Escape", "wait 0.5");
+                Assert.StartsWith("panel: PauseGame", play.Screen());
+                play.Run("wait 2");
+                Assert.True(Stopped());
+
+                play.Run("click UI_Panel_Pause.OnButtonResumeGame", "wait 1");
+                Assert.True(Stopped());
+                play.Run("wait 1.5");
+                Assert.StartsWith("panel: InGame", play.Screen());
+                Assert.False(Stopped());
+
+                play.Run("key Escape", "wait 0.5", "click UI_Panel_Pause.OnButtonGoToMenu", "wait 1");
+                Assert.StartsWith("panel: MainMenu", play.Screen());
+                Assert.Equal(0f, Fasade.Instance.playerController.transform.position.z);
+            }
+        }
+    
+        [Fact]
+        public void Swipes_ChangeLaneWithinTheThree_AndASideHitOnAWallThrowsTheRunnerBack()
+        {
+            using (var play = new Play())
+            {
+                play.StartRun();
+                play.Run("wait 1.2");
+                Transform runner = GameObject.Find("Character").transform;
+                play.Run("swipe left", "swipe left", "wait 0.5");
+                Assert.Equal(-2.5f, runner.position.x, 1);
+                play.Run("swipe right", "swipe right", "swipe right", "wait 0.5");
+                Assert.Equal(2.5f, runner.position.x, 1);
+
+                var wall = Play.PlaceObstacle("Wall", 0, 3);
+                play.Run("swipe left", "wait 0.5");
+                Assert.Equal(2.5f, runner.position.x, 1);
+                Assert.False(wall.mainTrigger.enabled);
+                Assert.False(Play.Dead());
+            }
+        }
+
+        [Fact]
+        public void ThePermanentDoubleCoinsItem_DoublesEachCoin()
+        {
+            using (var play = new Play())
+            {
+                play.Record(r => r["inventory"][ConstData.IAP_BOOST_DOUBLE_COINS] = 1);
+                play.StartRun();
+                Fasade.Instance.sesionStats.AddCoins(1);
+                play.Run("wait 0.1");
+                Assert.Equal(2, play.Number("InGame/coinsLabel"));
+            }
+        }
+    }
+}
