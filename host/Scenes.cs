@@ -543,7 +543,7 @@ namespace BuddyDash.Host
             Func<MissionType, int, bool, Mission> m = (type, amount, perGame) => new Mission { type = type, amount = amount, perGame = perGame };
             return new List<MissionSet>
             {
-                new MissionSet { Missions = new[] { m(MissionType.CollectCoins, 10, false), m(MissionType.ScorePoints, 100, true), m(MissionType.PickupPowerups, 1, false) } },
+                new MissionSet { Missions = new[] { m(MissionType.CollectCoins, 100, false), m(MissionType.ScorePoints, 300, true), m(MissionType.PickupPowerups, 1, false) } },
                 new MissionSet { Missions = new[] { m(MissionType.CollectCoins, 50, true), m(MissionType.ActivateShield, 1, false), m(MissionType.UseStartBoost, 1, false) } },
                 new MissionSet { Missions = new[] { m(MissionType.ScorePoints, 1000, true), m(MissionType.PickupMagnet, 1, false), m(MissionType.BuyMysteryBox, 1, false) } },
                 new MissionSet { Missions = new[] { m(MissionType.PickupJetpack, 2, false), m(MissionType.FinishDailyMission, 1, false), m(MissionType.DoubleBoxReward, 1, false) } },

@@ -80,6 +80,16 @@ namespace BuddyDash.Tests
             return obstacle;
         }
 
+        // An item of the blocks not in use, activated (it shows only when the game lets it) in a lane ahead of the runner.
+        public static CollectableItem PlaceItem(CollectableItemType type, int lane, float ahead)
+        {
+            var item = Fasade.Instance.interactiveManager.blocks.Where(b => b.interactiveObjects.All(o => !o.gameObject.activeSelf))
+                .SelectMany(b => b.GetComponentsInChildren<CollectableItem>(true)).First(i => i.itemType == type && !i.gameObject.activeSelf);
+            item.Activate();
+            item.transform.position = new Vector3(lane * 2.5f, 0, Fasade.Instance.playerController.transform.position.z + ahead);
+            return item;
+        }
+
         public static T Find<T>() where T : Object
         {
             return Object.FindObjectOfType<T>();
