@@ -16,22 +16,29 @@ namespace BuddyDash.Tests
 {
     public sealed class Play : IDisposable
     {
-        public readonly Game Game;
+        public Game Game { get; private set; }
+        private readonly Settings _settings;
         public readonly List<string> Log = new List<string>();
         public readonly string Data = Path.Combine(Path.GetTempPath(), "buddydash-tests", Guid.NewGuid().ToString("N"));
 
         // A new player; by default past the tutorial (kept in PlayerPrefs, as the game keeps it) and named.
         public Play(bool tutorialDone = true, Action<Settings> configure = null, bool named = true)
         {
-            var settings = new Settings { DataFolder = Data };
-            configure?.Invoke(settings);
-            ResetStatics();
+            _settings = new Settings { DataFolder = Data };
+            configure?.Invoke(_settings);
             Application.persistentDataPath = Data;
             if (tutorialDone) PlayerPrefs.SetInt("IS_IN_TUTORIAL_2", 0);
-            Game = new Game(settings);
+            Restart();
+            if (named) Run("type Tester", "click SetNamePopup.OnClick", "wait 0.5");
+        }
+
+        // The program started again on the same data.
+        public void Restart()
+        {
+            ResetStatics();
+            Game = new Game(_settings);
             Game.Output += Log.Add;
             Game.Start();
-            if (named) Run("type Tester", "click SetNamePopup.OnClick", "wait 0.5");
         }
 
         // The game's statics that a new process would start without.
@@ -42,6 +49,8 @@ namespace BuddyDash.Tests
             typeof(IapManager).GetField("m_StoreController", flags).SetValue(null, null);
             typeof(IapManager).GetField("m_StoreExtensionProvider", flags).SetValue(null, null);
             Coin._currentLerpSpeed = 10f;
+            foreach (string finger in new[] { "OnFingerDown", "OnFingerSet", "OnFingerUp", "OnFingerSwipe" })
+                typeof(Lean.Touch.LeanTouch).GetField(finger, flags).SetValue(null, null);
         }
 
         public void Run(params string[] commands)
@@ -123,10 +132,13 @@ namespace BuddyDash.Tests
             return int.Parse(Text(path));
         }
 
+        // A game that threw fails its test.
         public void Dispose()
         {
+            string exception = Log.FirstOrDefault(l => l.StartsWith("[exception]"));
             Engine.Reset();
             try { Directory.Delete(Data, true); } catch (IOException) { }
+            Assert.Null(exception);
         }
     }
 }
