@@ -124,17 +124,24 @@ namespace BuddyDash.Tests
         }
 
         [Fact]
-        public void AStartBoostOfTheInventory_IsUsedFromThePreRunButton_AndConsumed()
+        public void BoostsOfTheInventory_AreUsedFromThePreRunButtons_AndConsumed()
         {
             using (var play = new Play())
             {
-                play.Record(r => r["inventory"][ConstData.START_BOOST_ID] = 2);
+                play.Record(r =>
+                {
+                    r["inventory"][ConstData.START_BOOST_ID] = 2;
+                    r["inventory"][ConstData.SCORE_BOOST_ID] = 1;
+                });
                 play.StartRun();
                 play.Run("wait 0.5");
                 Assert.Equal("2", play.Text("startBoostLabel"));
                 play.Run("click PreLevelBoostManager.OnButtonAvtivateStartBoost", "wait 0.5");
                 Assert.True(Powerups.isPowerupActivated(PowerupType.StartBoost));
                 Assert.Null(play.Text("startBoostLabel"));
+                play.Run("click PreLevelBoostManager.OnButtonAvtivateScoreBoost", "wait 0.5");
+                Assert.Equal("x4", play.Text("scoreMultpilerLabel"));
+                Assert.Equal(0, GameData.Instance.playerInventory.GetItemAmount(ConstData.SCORE_BOOST_ID));
                 Fasade.Instance.gamePlayManager.LoadMainScreen();
                 play.Run("wait 1");
                 play.StartRun();

@@ -125,5 +125,42 @@ namespace BuddyDash.Tests
                 Assert.Equal(2, play.Number("InGame/coinsLabel"));
             }
         }
+    
+        [Fact]
+        public void TheRunner_SpeedsUpAsTheProgressionRises()
+        {
+            using (var play = new Play(configure: s => { s.RemoteSettings["PROGRESSION_TIME_MIN"] = 6; s.RemoteSettings["PROGRESSION_TIME_MAX"] = 6; }))
+            {
+                Transform runner = Fasade.Instance.playerController.transform;
+                play.StartRun();
+                play.Run("wait 0.5");
+                float z = runner.position.z;
+                play.Run("wait 1");
+                float early = runner.position.z - z;
+                play.Run("wait 5");
+                z = runner.position.z;
+                play.Run("wait 1");
+                Assert.False(Play.Dead());
+                Assert.True(runner.position.z - z > 1.5f * early);
+            }
+        }
+
+        [Fact]
+        public void ReviveByVideo_IsOfferedWhileUnderTheRemoteMaximum()
+        {
+            using (var play = new Play(configure: s => s.RemoteSettings["MAX_VDO_REVIVES"] = 1))
+            {
+                play.StartRun();
+                Assert.True(play.Until(Play.Dead, 60));
+                play.Run("wait 0.5");
+                Assert.True(Play.Find<RevivePopup>().adsReviveBtn.activeSelf);
+                play.Run("click RevivePopup.OnButtonWatchAdToRevive", "wait 1");
+                Assert.False(Play.Dead());
+                Assert.Equal(10, play.Number("TopBar/tokensLabel"));
+                Assert.True(play.Until(Play.Dead, 120));
+                play.Run("wait 0.5");
+                Assert.False(Play.Find<RevivePopup>().adsReviveBtn.activeSelf);
+            }
+        }
     }
 }

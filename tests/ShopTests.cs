@@ -81,6 +81,11 @@ namespace BuddyDash.Tests
                 play.Run("click UI_IapItem@buddyrun_item_coin_s.OnBtnBuy", "wait 0.5");
                 Assert.Contains("ErrorPopup", play.Screen());
                 Assert.Equal(1000, play.Number("TopBar/coinsLabel"));
+
+                play.Record(r => r["inventory"][ConstData.IAP_BOOST_STARTER_PACK] = 1);
+                Tab(play, "packs");
+                Assert.Null(play.Text("buddyrun_item_starter_pack/itemPrice"));
+                Assert.NotNull(play.Text("buddyrun_item_double_coins/itemPrice"));
             }
         }
 

@@ -52,8 +52,17 @@ namespace UnityEngine
         public static void SetPointer(bool down, Vector2 screenPosition) { Input.pointerDown = down; Input.mousePosition = screenPosition; }
         public static void RequestQuit() { QuitRequested = true; }
 
-        public static void ApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
-        public static void ApplicationQuit() { Broadcast("OnApplicationQuit"); }
+        public static void ApplicationPause(bool paused)
+        {
+            Broadcast("OnApplicationPause", paused);
+            if (paused) PlayerPrefs.Save();
+        }
+
+        public static void ApplicationQuit()
+        {
+            Broadcast("OnApplicationQuit");
+            PlayerPrefs.Save();
+        }
 
         public static void Run(float seconds)
         {

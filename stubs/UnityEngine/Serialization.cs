@@ -165,6 +165,7 @@ namespace UnityEngine
                 string path = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
                 if (_data == null || _path != path)
                 {
+                    Save();
                     _path = path;
                     _data = File.Exists(path) ? (JsonObject)JsonNode.Parse(File.ReadAllText(path)) : new JsonObject();
                 }
@@ -172,22 +173,24 @@ namespace UnityEngine
             }
         }
 
-        internal static void Unload() { _data = null; }
-
-        private static void Set(string key, JsonNode value)
+        internal static void Unload()
         {
-            Data[key] = value;
             Save();
+            _data = null;
         }
 
+        private static void Set(string key, JsonNode value) { Data[key] = value; }
+
+        // As in Unity, the values are written on Save() and when the application pauses or quits.
         public static void Save()
         {
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), Data.ToJsonString());
+            if (_data == null) return;
+            Directory.CreateDirectory(Path.GetDirectoryName(_path));
+            File.WriteAllText(_path, _data.ToJsonString());
         }
 
         public static bool HasKey(string key) { return Data.ContainsKey(key); }
-        public static void DeleteKey(string key) { Data.Remove(key); Save(); }
+        public static void DeleteKey(string key) { Data.Remove(key); }
         public static void SetInt(string key, int value) { Set(key, JsonNode.Parse(value.ToString(CultureInfo.InvariantCulture))); }
         public static void SetFloat(string key, float value) { Set(key, JsonNode.Parse(value.ToString(CultureInfo.InvariantCulture))); }
         public static void SetString(string key, string value) { Set(key, JsonValue.Create(value)); }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public enum MissionType
@@ -46,32 +47,17 @@ public class MissionStatus
 public class MissionManager : MSingleton<MissionManager>
 {
     private const string PLAYERPREFS_KEY = "missionStatus";
-    private const int MISSIONS_PER_SET = 3;
 
     public List<MissionSet> missionSets;
     public MissionStatus missionStatus;
     public Action onMissionSetUpdated;
 
-    private bool _isDirty;
-
     public override void Awake()
     {
         base.Awake();
-        if (Instance != this)
-        {
-            return;
-        }
-
-        LoadMissionStatus();
-        GlobalMessenger.OnStartRun += OnStartRun;
-        GlobalMessenger.OnPauseGame += OnPauseGame;
-        GlobalMessenger.OnPlayerKilled += SaveIfDirty;
-        GlobalMessenger.OnResetAndLoadMainScreen += SaveIfDirty;
-    }
-
-    private void Start()
-    {
+        missionStatus = JsonUtility.FromJson<MissionStatus>(PlayerPrefs.GetString(PLAYERPREFS_KEY, "{\"amounts\":[0,0,0]}"));
         SetMissionMultiplayer();
+        GlobalMessenger.OnStartRun += OnStartRun;
     }
 
     public MissionStatus GetCurrentMissionStatus()
@@ -81,59 +67,40 @@ public class MissionManager : MSingleton<MissionManager>
 
     public MissionSet GetCurrentMissionSet()
     {
-        if (missionSets == null || missionStatus == null || missionStatus.currentSet >= missionSets.Count)
-        {
-            return null;
-        }
-        return missionSets[missionStatus.currentSet];
+        return missionStatus.currentSet < missionSets.Count ? missionSets[missionStatus.currentSet] : null;
     }
 
     public void UpdateMission(MissionType type, int amount)
     {
         MissionSet set = GetCurrentMissionSet();
-        if (set == null || set.Missions == null || amount <= 0)
-        {
+        if (set == null)
             return;
-        }
 
-        bool completed = false;
-        for (int i = 0; i < MissionCount(set); i++)
+        for (int i = 0; i < set.Missions.Length; i++)
         {
-            Mission mission = set.Missions[i];
-            if (mission.type != type || IsCompleted(set, i))
+            if (set.Missions[i].type == type)
             {
-                continue;
+                missionStatus.amounts[i] = Math.Min(missionStatus.amounts[i] + amount, set.Missions[i].amount);
             }
-            missionStatus.amounts[i] = (int)Math.Min((long)missionStatus.amounts[i] + amount, mission.amount);
-            _isDirty = true;
-            completed |= IsCompleted(set, i);
         }
-
-        // progress is written at once when a mission completes, else at the next pause, death or return to menu
-        if (completed)
-        {
-            SaveMissionStatus();
-            CheckMissionSet();
-        }
+        SaveMissionStatus();
+        CheckMissionSet(set);
     }
 
     public int GetSkipMissionPrice()
     {
-        return ConstData.MISSION_SKIP_BASE_COST + ConstData.MISSION_SKIP_COST_PER_MISSION * GetCompletedMissionsCount();
+        MissionSet set = GetCurrentMissionSet();
+        int completed = missionStatus.currentSet * 3 + (set == null ? 0 : set.Missions.Where((m, i) => missionStatus.amounts[i] >= m.amount).Count());
+        return ConstData.MISSION_SKIP_BASE_COST + ConstData.MISSION_SKIP_COST_PER_MISSION * completed;
     }
 
     public void SkipMission(int missionID)
     {
         MissionSet set = GetCurrentMissionSet();
-        if (set == null || set.Missions == null || missionID < 0 || missionID >= MissionCount(set))
-        {
-            return;
-        }
-
         AnalyticsManager.Event_OnMissionSkipped(missionID, missionStatus.currentSet);
         missionStatus.amounts[missionID] = set.Missions[missionID].amount;
         SaveMissionStatus();
-        CheckMissionSet();
+        CheckMissionSet(set);
     }
 
     public string GetMissionPostfix(bool perGame)
@@ -141,167 +108,53 @@ public class MissionManager : MSingleton<MissionManager>
         return perGame ? Language.Get("__IN_ONE_GAME") : string.Empty;
     }
 
-    // per-game missions count within one run -------------------------------------
+    //Per-game missions count within one run
     private void OnStartRun()
     {
         MissionSet set = GetCurrentMissionSet();
-        if (set == null || set.Missions == null)
-        {
+        if (set == null)
             return;
-        }
 
-        bool changed = false;
-        for (int i = 0; i < MissionCount(set); i++)
+        for (int i = 0; i < set.Missions.Length; i++)
         {
-            if (set.Missions[i].perGame && !IsCompleted(set, i) && missionStatus.amounts[i] != 0)
+            if (set.Missions[i].perGame && missionStatus.amounts[i] < set.Missions[i].amount)
             {
                 missionStatus.amounts[i] = 0;
-                changed = true;
             }
         }
-
-        if (changed)
-        {
-            SaveMissionStatus();
-        }
+        SaveMissionStatus();
     }
 
-    private void CheckMissionSet()
+    private void CheckMissionSet(MissionSet set)
     {
-        MissionSet set = GetCurrentMissionSet();
-        if (set == null || set.Missions == null)
+        for (int i = 0; i < set.Missions.Length; i++)
         {
-            return;
-        }
-
-        for (int i = 0; i < MissionCount(set); i++)
-        {
-            if (!IsCompleted(set, i))
-            {
+            if (missionStatus.amounts[i] < set.Missions[i].amount)
                 return;
-            }
         }
 
         missionStatus.currentSet++;
-        missionStatus.amounts = new int[MISSIONS_PER_SET];
+        missionStatus.amounts = new int[3];
         SaveMissionStatus();
         AnalyticsManager.Event_OnAllMissionsFinished();
 
         SetMissionMultiplayer();
-        if (GlobalMessenger.OnScoreMultiplayersChanged != null)
-        {
-            GlobalMessenger.OnScoreMultiplayersChanged();
-        }
-        if (onMissionSetUpdated != null)
-        {
-            onMissionSetUpdated();
-        }
-    }
-
-    private bool IsCompleted(MissionSet set, int index)
-    {
-        return missionStatus.amounts[index] >= set.Missions[index].amount;
-    }
-
-    private int MissionCount(MissionSet set)
-    {
-        return Mathf.Min(set.Missions.Length, missionStatus.amounts.Length);
-    }
-
-    private int GetCompletedMissionsCount()
-    {
-        int completed = missionStatus.currentSet * MISSIONS_PER_SET;
-        MissionSet set = GetCurrentMissionSet();
-        if (set != null && set.Missions != null)
-        {
-            for (int i = 0; i < MissionCount(set); i++)
-            {
-                if (IsCompleted(set, i))
-                {
-                    completed++;
-                }
-            }
-        }
-        return completed;
+        GlobalMessenger.OnScoreMultiplayersChanged?.Invoke();
+        onMissionSetUpdated?.Invoke();
     }
 
     private void SetMissionMultiplayer()
     {
-        if (MSingleton<GameData>.Instance != null && MSingleton<GameData>.Instance.MissionMultiplayer != null)
-        {
-            MSingleton<GameData>.Instance.MissionMultiplayer.Value = missionStatus.currentSet;
-        }
-    }
-
-    // PlayerPrefs -------------------------------------------------------------------
-    private void LoadMissionStatus()
-    {
-        MissionStatus loaded = null;
-        string json = PlayerPrefs.GetString(PLAYERPREFS_KEY, string.Empty);
-        if (!string.IsNullOrEmpty(json))
-        {
-            try
-            {
-                loaded = JsonUtility.FromJson<MissionStatus>(json);
-            }
-            catch (Exception e)
-            {
-                Debug.LogWarning("MissionManager: cannot read mission status: " + e.Message);
-            }
-        }
-
-        if (loaded == null)
-        {
-            loaded = new MissionStatus();
-        }
-        if (loaded.currentSet < 0)
-        {
-            loaded.currentSet = 0;
-        }
-        if (loaded.amounts == null || loaded.amounts.Length != MISSIONS_PER_SET)
-        {
-            loaded.amounts = new int[MISSIONS_PER_SET];
-        }
-
-        missionStatus = loaded;
-        SetMissionMultiplayer();
+        MSingleton<GameData>.Instance.MissionMultiplayer.Value = missionStatus.currentSet;
     }
 
     private void SaveMissionStatus()
     {
-        _isDirty = false;
         PlayerPrefs.SetString(PLAYERPREFS_KEY, JsonUtility.ToJson(missionStatus));
-    }
-
-    private void SaveIfDirty()
-    {
-        if (_isDirty)
-        {
-            SaveMissionStatus();
-        }
-    }
-
-    private void OnPauseGame(bool isPaused)
-    {
-        SaveIfDirty();
-    }
-
-    private void OnApplicationPause(bool isPaused)
-    {
-        SaveIfDirty();
-    }
-
-    private void OnApplicationQuit()
-    {
-        SaveIfDirty();
     }
 
     private void OnDestroy()
     {
-        SaveIfDirty();
         GlobalMessenger.OnStartRun -= OnStartRun;
-        GlobalMessenger.OnPauseGame -= OnPauseGame;
-        GlobalMessenger.OnPlayerKilled -= SaveIfDirty;
-        GlobalMessenger.OnResetAndLoadMainScreen -= SaveIfDirty;
     }
 }
