@@ -65,7 +65,6 @@ namespace UnityEngine
         private float _time;
         private bool _fresh;
         private readonly HashSet<string> _triggers = new HashSet<string>();
-        private readonly Dictionary<string, int> _integers = new Dictionary<string, int>();
 
         public bool isInitialized { get { return runtimeAnimatorController != null && isActiveAndEnabled; } }
 
@@ -103,12 +102,9 @@ namespace UnityEngine
 
         public void SetInteger(string parameter, int value)
         {
-            _integers[parameter] = value;
             if (isInitialized && runtimeAnimatorController.integers.TryGetValue(parameter + "=" + value, out string target) && _state?.name != target)
                 Play(target);
         }
-
-        public int GetInteger(string parameter) { return _integers.TryGetValue(parameter, out int v) ? v : 0; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {

@@ -120,7 +120,8 @@ namespace UnityEngine
     public static class RemoteSettings
     {
         public delegate void UpdatedEventHandler();
-        public static event UpdatedEventHandler Updated;
+        // The values are given before the start and never change, so no update is ever raised.
+        public static event UpdatedEventHandler Updated { add { } remove { } }
 
         public static int GetInt(string key, int defaultValue)
         {
@@ -132,7 +133,6 @@ namespace UnityEngine
             return Engine.RemoteSettingsValues.TryGetValue(key, out object v) ? Convert.ToString(v) : defaultValue;
         }
 
-        internal static void RaiseUpdated() { Updated?.Invoke(); }
     }
 
     public static class RenderSettings
@@ -148,7 +148,7 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string deviceUniqueIdentifier { get; set; } = "device-" + Environment.MachineName;
+        public static string deviceUniqueIdentifier { get; } = "device-" + Environment.MachineName;
     }
 
     public class YieldInstruction { }
@@ -229,8 +229,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
-        public float pitch = 1f;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Pause() { isPlaying = false; }
@@ -253,7 +251,6 @@ namespace UnityEngine
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public class Material : Object { }
@@ -290,12 +287,11 @@ namespace UnityEngine
         [SerializeField] private bool _emissionEnabled = true;
         [SerializeField] private float _rate = 10f;
         public bool isPlaying { get; private set; }
-        public int emitted { get; private set; }
 
         public void Play() { Play(true); }
         public void Play(bool withChildren) { isPlaying = true; }
         public void Stop(bool withChildren) { isPlaying = false; }
-        public void Emit(int count) { emitted += count; }
+        public void Emit(int count) { }
         public EmissionModule emission { get { return new EmissionModule(this); } }
 
         public struct EmissionModule

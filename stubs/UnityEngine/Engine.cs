@@ -422,8 +422,6 @@ namespace UnityEngine
             invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (name == null || i.name == name));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string name) { return invokes.Any(i => ReferenceEquals(i.owner, owner) && i.name == name); }
-
         internal static void RequestScene(int index) { pendingScene = index; }
 
         internal static void SendToObject(GameObject go, string message)

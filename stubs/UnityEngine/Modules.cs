@@ -23,19 +23,16 @@ namespace UnityEngine.Video
         public event EventHandler prepareCompleted;
         public VideoSource source;
         public string url;
-        public bool isPrepared { get; private set; }
         public bool isPlaying { get; private set; }
 
         // No decoder here: a video is prepared once its file is there, on the next frame.
         public void Prepare()
         {
-            isPrepared = false;
             string path = url;
             Engine.Post(() =>
             {
                 if (this && url == path && File.Exists(path))
                 {
-                    isPrepared = true;
                     prepareCompleted?.Invoke(this);
                 }
             });
@@ -68,7 +65,6 @@ namespace UnityEngine.Networking
         public string url;
         public string method;
         public DownloadHandler downloadHandler;
-        public long responseCode { get; private set; }
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
@@ -83,10 +79,9 @@ namespace UnityEngine.Networking
                 try
                 {
                     var response = await WWW.Http.SendAsync(new System.Net.Http.HttpRequestMessage(new System.Net.Http.HttpMethod(method), url));
-                    responseCode = (long)response.StatusCode;
                     byte[] data = await response.Content.ReadAsByteArrayAsync();
                     if (response.IsSuccessStatusCode) downloadHandler?.Receive(data);
-                    else { isHttpError = true; error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase; }
+                    else { isHttpError = true; error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase; }
                 }
                 catch (Exception e) { isNetworkError = true; error = e.Message; }
             });

@@ -61,8 +61,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -86,15 +84,10 @@ namespace UnityEngine
             Engine.ActiveChanged(this, was);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type) { return Engine.AddComponent(this, type); }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-        public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
-        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -108,16 +101,6 @@ namespace UnityEngine
             if (!includeInactive && !go._activeSelf) return;
             result.AddRange(go.components.OfType<T>());
             foreach (Transform child in go.transform) Collect(child.gameObject, includeInactive, result);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T found = t.gameObject.GetComponent<T>();
-                if (found != null) return found;
-            }
-            return default(T);
         }
 
         public static GameObject FindGameObjectWithTag(string tag)
@@ -143,11 +126,7 @@ namespace UnityEngine
 
         public bool CompareTag(string t) { return go.tag == t; }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
     }
 
     public class Behaviour : Component
@@ -184,8 +163,6 @@ namespace UnityEngine
         public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
     }
 
     public class Transform : Component, IEnumerable
@@ -222,11 +199,8 @@ namespace UnityEngine
             set { localRotation = value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
         public Transform root { get { return _parent == null ? this : _parent.root; } }
-        public int childCount { get { return children.Count; } }
 
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
@@ -241,22 +215,11 @@ namespace UnityEngine
             Engine.ActiveChanged(go, was);
         }
 
-        public Transform GetChild(int index) { return children[index]; }
-        public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
-        public int GetSiblingIndex() { return _parent == null ? 0 : _parent.children.IndexOf(this); }
-
         public void SetAsLastSibling()
         {
             if (_parent == null) return;
             _parent.children.Remove(this);
             _parent.children.Add(this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            if (_parent == null) return;
-            _parent.children.Remove(this);
-            _parent.children.Insert(0, this);
         }
 
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }

@@ -115,7 +115,7 @@ namespace UnityEngine
 
         internal static double Number(JsonNode node) { return double.Parse(node.ToJsonString(), CultureInfo.InvariantCulture); }
 
-        internal static object FromNode(JsonNode node, Type t, object existing = null)
+        internal static object FromNode(JsonNode node, Type t)
         {
             if (node == null) return null;
             if (t == typeof(string)) return node.GetValueKind() == System.Text.Json.JsonValueKind.String ? node.GetValue<string>() : node.ToJsonString();
@@ -137,7 +137,7 @@ namespace UnityEngine
                 items.ForEach(i => list.Add(i));
                 return list;
             }
-            object target = existing ?? NewInstance(t);
+            object target = NewInstance(t);
             if (!(node is JsonObject obj)) return target;
             foreach (FieldInfo f in SerializedFields(t))
                 if (obj.TryGetPropertyValue(f.Name, out JsonNode child) && !typeof(Object).IsAssignableFrom(f.FieldType))
@@ -150,7 +150,6 @@ namespace UnityEngine
     {
         public static string ToJson(object obj) { return obj == null ? "" : Serialization.ToNode(obj, obj.GetType()).ToJsonString(); }
         public static T FromJson<T>(string json) { return (T)Serialization.FromNode(JsonNode.Parse(json), typeof(T)); }
-        public static void FromJsonOverwrite(string json, object target) { Serialization.FromNode(JsonNode.Parse(json), target.GetType(), target); }
     }
 
     public static class PlayerPrefs
@@ -190,7 +189,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Data.ContainsKey(key); }
-        public static void DeleteKey(string key) { Data.Remove(key); }
         public static void SetInt(string key, int value) { Set(key, JsonNode.Parse(value.ToString(CultureInfo.InvariantCulture))); }
         public static void SetFloat(string key, float value) { Set(key, JsonNode.Parse(value.ToString(CultureInfo.InvariantCulture))); }
         public static void SetString(string key, string value) { Set(key, JsonValue.Create(value)); }
