@@ -233,7 +233,7 @@ namespace GameSparks
             r.tournamentScores[tournament] = Math.Max(score, r.tournamentScores.TryGetValue(tournament, out long week) ? week : 0);
             int rankAfter = GlobalRank(r);
             if (rankAfter < rankBefore)
-                Engine.Post(() => GlobalRankChangedMessage.Listener?.Invoke(new GlobalRankChangedMessage(GlobalLeaderboard, rankBefore, rankAfter)));
+                Engine.Post(() => GlobalRankChangedMessage.Listener?.Invoke(new GlobalRankChangedMessage(rankBefore, rankAfter)));
             var answer = Balance(r);
             answer["bestScore"] = r.bestScore;
             answer["rankBefore"] = rankBefore;

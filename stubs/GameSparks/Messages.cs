@@ -7,13 +7,11 @@ namespace GameSparks.Api.Messages
     {
         public static Action<GlobalRankChangedMessage> Listener;
 
-        public string LeaderboardShortCode { get; private set; }
         public int OldRank { get; private set; }
         public int NewRank { get; private set; }
 
-        internal GlobalRankChangedMessage(string leaderboardShortCode, int oldRank, int newRank)
+        internal GlobalRankChangedMessage(int oldRank, int newRank)
         {
-            LeaderboardShortCode = leaderboardShortCode;
             OldRank = oldRank;
             NewRank = newRank;
         }

@@ -21,7 +21,6 @@ namespace GameSparks.Api.Responses
     {
         public string UserId { get { return Text("userId"); } }
         public string DisplayName { get { return Text("displayName"); } }
-        public bool NewPlayer { get { return new GSData(data).GetBoolean("newPlayer").GetValueOrDefault(); } }
     }
 
     public class LogEventResponse : GSResponse { }
