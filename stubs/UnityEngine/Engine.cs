@@ -26,6 +26,7 @@ namespace UnityEngine
         static readonly List<Object> destroys = new List<Object>();
         static readonly List<Action> posted = new List<Action>();
         static readonly List<Component> pendingWake = new List<Component>();
+        static readonly List<Component> unstarted = new List<Component>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
         static int suspend;
@@ -114,7 +115,7 @@ namespace UnityEngine
         {
             foreach (GameObject root in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(root);
             objects.Clear(); components.Clear(); coroutines.Clear(); invokes.Clear(); timedDestroys.Clear();
-            destroys.Clear(); posted.Clear(); pendingWake.Clear(); scenes.Clear(); overlaps.Clear();
+            destroys.Clear(); posted.Clear(); pendingWake.Clear(); unstarted.Clear(); scenes.Clear(); overlaps.Clear();
             RemoteSettingsValues.Clear();
             suspend = 0; pendingScene = -1; QuitRequested = false;
             Time.Reset(); Input.Reset(); PlayerPrefs.Unload(); Random.InitState(0);
@@ -152,6 +153,7 @@ namespace UnityEngine
         {
             if (c.awoken) return;
             c.awoken = true;
+            if (c is MonoBehaviour) unstarted.Add(c);
             if (c is MonoBehaviour) Send(c, "Awake");
             if (!c.destroyed && c.go.activeInHierarchy) Enable(c);
         }
@@ -336,10 +338,11 @@ namespace UnityEngine
         static void RunStarts()
         {
             List<Component> ready;
-            while ((ready = components.Where(c => c is MonoBehaviour mb && mb.awoken && !mb.started && mb.isActiveAndEnabled).ToList()).Count > 0)
+            while ((ready = unstarted.Where(c => c.destroyed || ((MonoBehaviour)c).isActiveAndEnabled).ToList()).Count > 0)
                 foreach (Component c in ready)
                 {
-                    if (c.started || c.destroyed) continue;
+                    unstarted.Remove(c);
+                    if (c.destroyed) continue;
                     c.started = true;
                     Send(c, "Start");
                 }
