@@ -34,60 +34,17 @@ public static class Language
 
     public static string Get(string key)
     {
-        if (string.IsNullOrEmpty(key))
-        {
-            return key;
-        }
-
-        Dictionary<string, string> table;
         string text;
-        if (Tables.TryGetValue(CurrentLanguage, out table) && table.TryGetValue(key, out text))
-        {
-            return text;
-        }
-        if (Tables.TryGetValue(DEFAULT_LANGUAGE, out table) && table.TryGetValue(key, out text))
-        {
-            return text;
-        }
-        return key;
+        return Tables[CurrentLanguage].TryGetValue(key, out text) ? text : key;
     }
 
     public static void SwitchLanguage(string code)
     {
-        code = (code ?? string.Empty).Trim().ToLowerInvariant();
-        if (!Tables.ContainsKey(code))
-        {
-            Debug.LogWarning("Language: unknown language code " + code);
-            return;
-        }
         PlayerPrefs.SetString(PLAYERPREFS_KEY, code);
     }
 
     private static Dictionary<string, Dictionary<string, string>> LoadTables()
     {
-        var tables = new Dictionary<string, Dictionary<string, string>>();
-        TextAsset asset = Resources.Load<TextAsset>(RESOURCE_PATH);
-        if (asset == null)
-        {
-            Debug.LogError("Language: Resources/" + RESOURCE_PATH + " not found");
-            return tables;
-        }
-
-        try
-        {
-            var parsed = JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, string>>>(asset.text);
-            if (parsed != null)
-            {
-                foreach (var pair in parsed)
-                {
-                    tables[pair.Key.ToLowerInvariant()] = pair.Value ?? new Dictionary<string, string>();
-                }
-            }
-        }
-        catch (JsonException e)
-        {
-            Debug.LogError("Language: cannot parse " + RESOURCE_PATH + ": " + e.Message);
-        }
-        return tables;
+        return JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, string>>>(Resources.Load<TextAsset>(RESOURCE_PATH).text);
     }
 }

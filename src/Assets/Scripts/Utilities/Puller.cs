@@ -15,9 +15,6 @@ public class Puller : MSingleton<Puller>
     public void GetObject(FxType type, Vector3 position, Quaternion rotation)
     {
         List<GameObject> pool = GetPool(type);
-        if (pool == null)
-            return;
-
         int index = _nextObject[type];
         _nextObject[type] = (index + 1) % pool.Count;
 
@@ -34,17 +31,10 @@ public class Puller : MSingleton<Puller>
         if (_pools.TryGetValue(type, out pool))
             return pool;
 
-        int prefabIndex = (int)type;
-        if (prefabs == null || prefabIndex >= prefabs.Length || prefabs[prefabIndex] == null)
-        {
-            Debug.LogError("Puller: no prefab for " + type);
-            return null;
-        }
-
         pool = new List<GameObject>();
         for (int i = 0; i < OBJECTS_PER_TYPE; i++)
         {
-            GameObject obj = Instantiate(prefabs[prefabIndex], transform);
+            GameObject obj = Instantiate(prefabs[(int)type], transform);
             obj.SetActive(false);
             pool.Add(obj);
         }
