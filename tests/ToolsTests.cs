@@ -12,7 +12,14 @@ namespace BuddyDash.Tests
         {
             using (var play = new Play())
             {
-                play.Run("click Balancer.StartSimulation", "wait 40");
+                int coins = GameData.Instance.currencies.Coins;
+                play.Run("click Balancer.StartSimulation");
+                // No revive popup, mystery box or result screen over the simulated runs
+                Assert.False(play.Until(() => Play.Dead() || Play.Find<MysteryBoxPopup>() != null || play.Screen().StartsWith("panel: ResultScreen"), 40));
+                var results = (System.Collections.Generic.List<BalancerResult>)typeof(Balancer)
+                    .GetField("_simulationResults", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Play.Find<Balancer>());
+                Assert.InRange(results[1].distance, results[0].distance * 0.8, results[0].distance * 1.2);
+                Assert.Equal(coins, GameData.Instance.currencies.Coins);
                 string averages = play.Log.Single(l => l.Contains("Avg Score: "));
                 Assert.True(float.Parse(averages.Split("Avg Score: ")[1].Split("Avg")[0]) > 0);
                 Assert.Contains(play.Log, l => l.Contains("Lolipops: "));

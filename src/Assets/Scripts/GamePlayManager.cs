@@ -51,7 +51,7 @@ public class GamePlayManager : MonoBehaviour
             return;
         _isRunning = true;
         _isPaused = false;
-        _afterRun = true;
+        _afterRun = !Balancer.SIMULATOR;
         Time.timeScale = 1;
 
         GlobalMessenger.OnStartRun?.Invoke();
@@ -100,6 +100,12 @@ public class GamePlayManager : MonoBehaviour
 
     public void OnKilledAnimationDone()
     {
+        //Simulated runs stay off the player's records: no revive, boxes or results
+        if (Balancer.SIMULATOR)
+        {
+            LoadMainScreen();
+            return;
+        }
         SesionStats stats = Fasade.Instance.sesionStats;
         MSingleton<PopupManager>.Instance.CreatePopup(PopupType.Revive, new RevivePopupData
         {
