@@ -594,7 +594,8 @@ namespace BuddyDash.Host
                             var car = Go("Car", t.transform, false).At(lane * Lane, 0, 14);
                             Box(car, 1.8f, 1.5f, 4, 0.75f);
                             return (BaseInteractiveObject)car.Add<EnviroCar>();
-                        }).ToArray();
+                        }).Append(Go("Portal", t.transform, false).At(0, 0, 14).Add<CollectableItem>(i => i.itemType = CollectableItemType.Portal)).ToArray();
+                        Box(t.interactiveObjects[2].gameObject, 1.2f, 1.2f, 1.2f, 1f);
                     });
                     return block;
                 }).ToList()
@@ -618,7 +619,7 @@ namespace BuddyDash.Host
             {
                 int l = lane;
                 Block(InteractiveBlockType.Coins, b => { Coins(b, l, 5, 8); Item(b, CollectableItemType.Letter, l, 38); });
-                Block(InteractiveBlockType.Coins, b => { Coins(b, l, 5, 6); Item(b, l == 0 ? CollectableItemType.Portal : CollectableItemType.Lolipop, -l, 20); });
+                Block(InteractiveBlockType.Coins, b => { Coins(b, l, 5, 6); Item(b, CollectableItemType.Lolipop, -l, 20); });
                 Block(InteractiveBlockType.ObstaclesEasy, b => { Wall(b, l, 20); Coins(b, l == 1 ? 0 : l + 1, 10, 5); Item(b, CollectableItemType.Lolipop, l == -1 ? 1 : -1, 30); });
                 Block(InteractiveBlockType.ObstacleMedium, b => { Wall(b, l, 15); Wall(b, l == 1 ? -1 : l + 1, 15); Barrier(b, l == 0 ? 1 : 0, 30); Item(b, CollectableItemType.MysteryBox, l == 0 ? -1 : 0, 36); });
                 Block(InteractiveBlockType.ObstacleHard, b => { Wall(b, l, 10); Wall(b, l == 1 ? -1 : l + 1, 10); Gate(b, l == 0 ? 1 : 0, 12); Barrier(b, -1, 30); Barrier(b, 0, 30); Barrier(b, 1, 30); });

@@ -92,12 +92,14 @@ namespace BuddyDash.Tests
         }
 
         [Fact]
-        public void AMysteryBoxOfTheRun_OpensAfterIt_AndAVideoDoublesItsReward()
+        public void MysteryBoxesOfTheRun_UpToTheLimit_OpenAfterIt_AndAVideoDoublesTheReward()
         {
             using (var play = Running())
             {
                 Play.PlaceItem(CollectableItemType.MysteryBox, 0, 5);
-                play.Run("wait 0.6");
+                Play.PlaceItem(CollectableItemType.MysteryBox, 0, 8);
+                play.Run("wait 0.8");
+                Assert.Equal(ConstData.MB_MAX_PER_SESSION, Fasade.Instance.sesionStats.CollectedMysteryBoxesCount());
                 DieAndDecline(play);
                 var popup = Play.Find<MysteryBoxPopup>();
                 Assert.NotNull(popup);

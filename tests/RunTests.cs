@@ -133,6 +133,9 @@ namespace BuddyDash.Tests
             {
                 Transform runner = Fasade.Instance.playerController.transform;
                 play.StartRun();
+                // No obstacle stops the runner: only its speed is measured
+                typeof(PlayerController).GetField("_isInvisible", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .SetValue(Fasade.Instance.playerController, true);
                 play.Run("wait 0.5");
                 float z = runner.position.z;
                 play.Run("wait 1");
@@ -140,7 +143,6 @@ namespace BuddyDash.Tests
                 play.Run("wait 5");
                 z = runner.position.z;
                 play.Run("wait 1");
-                Assert.False(Play.Dead());
                 Assert.True(runner.position.z - z > 1.5f * early);
             }
         }

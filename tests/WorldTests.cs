@@ -32,15 +32,23 @@ namespace BuddyDash.Tests
         }
 
         [Fact]
-        public void APortal_TakesTheRunnerThroughAWhiteFade_AndClearsWhatIsAhead()
+        public void APortal_IsNeverMetDuringAStartBoost_ButAfterItTakesTheRunnerThroughAWhiteFade_AndClearsWhatIsAhead()
         {
             using (var play = new Play(configure: s => s.RemoteSettings["POWERUP_TIME_TO_GET_MIN"] = 100))
             {
+                play.Record(r => r["inventory"][ConstData.START_BOOST_ID] = 1);
+                int teleports = 0;
+                System.Action count = () => teleports++;
+                GlobalMessenger.OnTeleportStart += count;
                 play.StartRun();
-                play.Run("wait 1.2");
-                var portal = Fasade.Instance.interactiveManager.blocks.SelectMany(b => b.GetComponentsInChildren<CollectableItem>(true))
-                    .First(i => i.itemType == CollectableItemType.Portal);
-                portal.gameObject.SetActive(true);
+                play.Run("wait 0.5", "click PreLevelBoostManager.OnButtonAvtivateStartBoost");
+                play.Until(() => !Fasade.Instance.powerupManager.isPowerupActivated(PowerupType.StartBoost), 10);
+                GlobalMessenger.OnTeleportStart -= count;
+                Assert.Equal(0, teleports);
+
+                // The environment's portal, met in the run
+                var portal = Object.FindObjectsOfType<EnviroTriger>().SelectMany(t => t.interactiveObjects).OfType<CollectableItem>().First();
+                portal.Activate();
                 portal.transform.position = Fasade.Instance.playerController.transform.position + new Vector3(0, 0, 3);
                 var wall = Play.PlaceObstacle("Wall", 0, 12);
                 play.Run("wait 0.3");

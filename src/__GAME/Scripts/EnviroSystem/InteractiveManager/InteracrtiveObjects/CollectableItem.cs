@@ -41,6 +41,8 @@ public class CollectableItem : BaseInteractiveObject
         switch (itemType)
         {
             case CollectableItemType.MysteryBox:
+                if (stats.CollectedMysteryBoxesCount() >= ConstData.MB_MAX_PER_SESSION)
+                    return;
                 stats.OnMysteryBoxCollected();
                 fx.CreateCollectMysteryBoxFx(transform.position);
                 break;
