@@ -103,15 +103,25 @@ namespace BuddyDash.Host
             }).ToList();
         }
 
-        // Every unassigned engine-typed public field of the game's components gets a blank placeholder object.
+        // Labels that the code shows and hides with another object of their component, by field name: label -> object.
+        private static readonly Dictionary<string, string> Holders = new Dictionary<string, string>
+        {
+            ["coinsLabel"] = "coinContainer", ["tokensLabel"] = "tokenContainer", ["shieldLabel"] = "shieldContainer",
+            ["scoreMultiplierLabel"] = "scoreMultiplierContainer", ["achievementsCounterLabel"] = "achievementsCounter",
+            ["priceLabel"] = "buyEnablGameObject", ["counterLabel"] = "panelCounter"
+        };
+
+        // Every unassigned engine-typed public field of the game's components gets a blank placeholder object,
+        // a label inside the object that is hidden with it.
         public static void Fill(GameObject root)
         {
             foreach (var c in root.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.GetType().Assembly == typeof(GameData).Assembly))
             {
-                foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+                foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).OrderBy(f => f.FieldType != typeof(GameObject)))
                 {
                     if (f.GetValue(c) is Object assigned && assigned) continue;
-                    object value = Placeholder(f.FieldType, f.Name, c.transform);
+                    var holder = Holders.TryGetValue(f.Name, out string name) ? c.GetType().GetField(name)?.GetValue(c) as GameObject : null;
+                    object value = Placeholder(f.FieldType, f.Name, holder != null ? holder.transform : c.transform);
                     if (value != null) f.SetValue(c, value);
                 }
             }

@@ -22,7 +22,7 @@ namespace BuddyDash.Tests
                 Assert.True(menu.btnDiamond.activeSelf);
                 play.Run("click UI_Panel_MainMenu.OnButtonShowRewardedVideo", "wait 0.5", "click SimplePopup.OnButtonPositive", "wait 1");
                 Assert.Contains("[ads] video shown: rewardedVideo", play.Log);
-                Assert.Equal(13, play.Number("TopBar/tokensLabel"));
+                Assert.Equal(13, GameData.Instance.currencies.Tokens);
                 Assert.False(menu.btnDiamond.activeSelf || menu.btnBox.activeSelf);
                 play.Run("wait 5");
                 Assert.True(menu.btnBox.activeSelf);

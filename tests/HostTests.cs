@@ -38,15 +38,18 @@ namespace BuddyDash.Tests
         [Fact]
         public void PipedCommands_ShowTheMenuAfterTheLogin_ThenARunWithItsScoreRising_AndQuitWithExitCodeZero()
         {
-            const string commands = "screen\nclick UI_Panel_MainMenu.OnButtonPlay\nwait 1\nscreen\nwait 1\nscreen\nquit\n";
+            const string commands = "screen\nclick UI_Panel_MainMenu.OnButtonShop\nwait 1\nscreen\nclick UI_Panel_Shop.OnButtonBack\nwait 1\n"
+                + "click UI_Panel_MainMenu.OnButtonPlay\nwait 1\nscreen\nwait 1\nscreen\nquit\n";
             string output = Play(commands);
 
             string[] screens = output.Split("panel: ").Skip(1).ToArray();
             Assert.StartsWith("MainMenu", screens[0]);
-            Assert.Contains("coinsLabel: 1000", screens[0]);
-            Assert.Contains("tokensLabel: 10", screens[0]);
-            Assert.StartsWith("InGame", screens[1]);
-            Assert.True(Score(screens[2]) > Score(screens[1]) && Score(screens[1]) > 0);
+            Assert.DoesNotContain("coinsLabel", screens[0]);
+            Assert.StartsWith("Shop", screens[1]);
+            Assert.Contains("TopBar/coinContainer/coinsLabel: 1000", screens[1]);
+            Assert.Contains("TopBar/tokenContainer/tokensLabel: 10", screens[1]);
+            Assert.StartsWith("InGame", screens[2]);
+            Assert.True(Score(screens[3]) > Score(screens[2]) && Score(screens[2]) > 0);
             Assert.DoesNotContain("[exception]", output);
             Assert.Equal(screens, Play(commands).Split("panel: ").Skip(1).ToArray());
         }

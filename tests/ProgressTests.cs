@@ -55,13 +55,13 @@ namespace BuddyDash.Tests
                 Assert.Equal(Language.Get("__NO_MONEY_COINS"), play.Text("Tooltip(Clone)/label"));
 
                 play.Record(r => r["coins"] = 20000);
-                Assert.Equal("x1", play.Text("TopBar/scoreMultiplierLabel"));
+                Assert.Equal(1, GameData.Instance.GetCurrentMultiplayer());
                 play.Run("click UI_Panel_MainMenu.OnButtonShop", "wait 1", "click ViewSubCategoryController.ShowSubcategory items", "wait 0.5");
                 int price = MissionManager.Instance.GetSkipMissionPrice();
                 play.Run("click UI_Panel_Shop.SkipMission 0", "wait 0.5");
-                Assert.Equal(20000 - price, play.Number("TopBar/coinsLabel"));
+                Assert.Equal(20000 - price, play.Number("coinContainer/coinsLabel"));
                 for (int i = 1; i < 3; i++) play.Run("click UI_Panel_Shop.SkipMission " + i, "wait 0.5");
-                Assert.Equal("x2", play.Text("TopBar/scoreMultiplierLabel"));
+                Assert.Equal(2, GameData.Instance.GetCurrentMultiplayer());
                 Assert.Equal(MissionType.CollectCoins, MissionManager.Instance.GetCurrentMissionSet().Missions[0].type);
                 Assert.Equal(new[] { 0, 0, 0 }, MissionManager.Instance.GetCurrentMissionStatus().amounts);
             }
@@ -79,8 +79,10 @@ namespace BuddyDash.Tests
                 play.Run("click UI_Panel_MainMenu.OnButtonAwards", "wait 1");
                 Assert.Equal("1 / 1", play.Text("Ach_RunXTimes/precentLabel"));
                 play.Run("click UI_AchievementEntry@Ach_RunXTimes.OnButtonClaim", "wait 0.5");
-                Assert.Equal(10 + ConstData.ACHIEVEMENT_REWARDS[0], play.Number("TopBar/tokensLabel"));
+                Assert.Equal(10 + ConstData.ACHIEVEMENT_REWARDS[0], play.Number("tokenContainer/tokensLabel"));
                 Assert.Equal("1 / 15", play.Text("Ach_RunXTimes/precentLabel"));
+                play.Run("click UI_Panel_Awards.OnButtonBack", "wait 1");
+                Assert.Null(play.Text("achievementsCounterLabel"));
             }
         }
 
@@ -96,9 +98,9 @@ namespace BuddyDash.Tests
                 });
                 play.Run("click UI_Panel_MainMenu.OnButtonBonus", "wait 1");
                 Assert.Equal(Language.Get("__CLAIM"), play.Text("buttonLabel"));
-                Assert.Equal("x1", play.Text("TopBar/scoreMultiplierLabel"));
+                Assert.Equal(1, GameData.Instance.GetCurrentMultiplayer());
                 play.Run("click DailyBonusPopup.OnButtonClose", "wait 1.5");
-                Assert.Equal("x2", play.Text("TopBar/scoreMultiplierLabel"));
+                Assert.Equal(2, GameData.Instance.GetCurrentMultiplayer());
                 play.Run("click UI_Panel_MainMenu.OnButtonBonus", "wait 1.5");
                 Assert.Equal(Language.Get("__CLOSE"), play.Text("buttonLabel"));
                 Assert.StartsWith("23:59:", play.Text("nextBonusTimerLabel"));

@@ -30,11 +30,11 @@ namespace BuddyDash.Tests
         }
 
         [Fact]
-        public void ARunToTheResult_CountsItsScoreAndCoins_AndTheMenuShowsTheCoinsAdded()
+        public void ARunToTheResult_CountsItsScoreAndCoins_AndShowsTheBalanceWithThemAdded()
         {
             using (var play = new Play())
             {
-                int coinsBefore = play.Number("TopBar/coinsLabel");
+                int coinsBefore = GameData.Instance.currencies.Coins;
                 play.StartRun();
                 play.Run("swipe left", "wait 2", "swipe right");
                 Assert.True(play.Until(Play.Dead, 60));
@@ -46,10 +46,11 @@ namespace BuddyDash.Tests
                 play.Run("wait 2");
                 Assert.Equal(score, play.Number("Result/sessionScore"));
                 Assert.Equal(coins, play.Number("Result/sessionCoins"));
+                Assert.Equal(coinsBefore + coins, play.Number("coinContainer/coinsLabel"));
 
                 play.Run("click UI_Panel_Result.OnButtonContinue", "wait 1");
                 Assert.StartsWith("panel: MainMenu", play.Screen());
-                Assert.Equal(coinsBefore + coins, play.Number("TopBar/coinsLabel"));
+                Assert.Null(play.Text("coinsLabel"));
             }
         }
 
@@ -62,7 +63,7 @@ namespace BuddyDash.Tests
                 Assert.True(play.Until(Play.Dead, 60));
                 play.Run("wait 0.5", "click RevivePopup.OnBtnRevive", "wait 1");
                 Assert.False(Play.Dead());
-                Assert.Equal(9, play.Number("TopBar/tokensLabel"));
+                Assert.Equal(9, GameData.Instance.currencies.Tokens);
                 Assert.True(play.Until(Play.Dead, 120));
                 play.Run("wait 0.5");
                 Assert.Equal("2", play.Text("revivePriceLabel"));
@@ -77,6 +78,7 @@ namespace BuddyDash.Tests
                 play.StartRun();
                 play.Run("wait 2", "key Escape", "wait 0.5");
                 Assert.StartsWith("panel: PauseGame", play.Screen());
+                Assert.Null(play.Text("counterLabel"));
                 play.Run("wait 2");
                 Assert.True(Stopped());
 
@@ -158,7 +160,7 @@ namespace BuddyDash.Tests
                 Assert.True(Play.Find<RevivePopup>().adsReviveBtn.activeSelf);
                 play.Run("click RevivePopup.OnButtonWatchAdToRevive", "wait 1");
                 Assert.False(Play.Dead());
-                Assert.Equal(10, play.Number("TopBar/tokensLabel"));
+                Assert.Equal(10, GameData.Instance.currencies.Tokens);
                 Assert.True(play.Until(Play.Dead, 120));
                 play.Run("wait 0.5");
                 Assert.False(Play.Find<RevivePopup>().adsReviveBtn.activeSelf);

@@ -91,7 +91,7 @@ namespace BuddyDash.Tests
                 GameSparks.Core.GS.Answering = true;
                 play.Run("click ErrorPopup.OnClick", "wait 2");
                 Assert.StartsWith("panel: MainMenu", play.Screen());
-                Assert.Equal("1000", play.Text("TopBar/coinsLabel"));
+                Assert.Equal(1000, GameData.Instance.currencies.Coins);
             }
         }
 

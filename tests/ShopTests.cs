@@ -13,7 +13,7 @@ namespace BuddyDash.Tests
         }
 
         [Fact]
-        public void TwoEnergyDrinks_CostTwiceTheirPrice_AndShowInTheShieldCount()
+        public void TwoEnergyDrinks_CostTwiceTheirPrice_AndShowAsOwned()
         {
             using (var play = new Play())
             {
@@ -23,8 +23,7 @@ namespace BuddyDash.Tests
                     "click BuySingleItemPopup.OnButtonAdd", "click BuySingleItemPopup.OnButtonAdd", "click BuySingleItemPopup.OnButtonAdd", "click BuySingleItemPopup.OnButtonRemove");
                 Assert.Equal("x2", play.Text("selectedAmountLabel"));
                 play.Run("click BuySingleItemPopup.OnButtonBuy", "wait 1");
-                Assert.Equal(1000 - 2 * price, play.Number("TopBar/coinsLabel"));
-                Assert.Equal("2", play.Text("TopBar/shieldLabel"));
+                Assert.Equal(1000 - 2 * price, play.Number("coinContainer/coinsLabel"));
                 Assert.Equal(string.Format(Language.Get("__YOU_HAVE"), 2), play.Text("Item_ENERGY_DRINK/currentAmountLabel"));
             }
         }
@@ -42,7 +41,7 @@ namespace BuddyDash.Tests
 
                 GsController.PurchaseVirtualGoods(ConstData.START_BOOST_ID, 1, 2, null);
                 play.Run("wait 0.5");
-                Assert.Equal(100, play.Number("TopBar/coinsLabel"));
+                Assert.Equal(100, play.Number("coinContainer/coinsLabel"));
                 Assert.Equal(0, GameData.Instance.playerInventory.GetItemAmount(ConstData.START_BOOST_ID));
             }
         }
@@ -55,7 +54,7 @@ namespace BuddyDash.Tests
                 Tab(play, "upgrades");
                 play.Run("click UI_UpgradeItem@UpgradeMAGNET.OnButtonUpgrade", "wait 1");
                 Assert.Equal(1, GameData.Instance.playerInventory.GetUpgradeLevel(ConstData.MAGNET_ID));
-                Assert.Equal(GameData.Instance.shopInventoy.GetItemDetails("MAGNET_2").coinsPrice.ToString(), play.Text("UpgradeMAGNET/priceLabel"));
+                Assert.Equal(GameData.Instance.shopInventoy.GetItemDetails("MAGNET_2").coinsPrice.ToString(), play.Text("UpgradeMAGNET/buyEnablGameObject/priceLabel"));
                 play.Run("click UI_Panel_Shop.OnButtonBack", "wait 1");
                 play.StartRun();
                 play.Run("wait 1.2");
@@ -64,6 +63,10 @@ namespace BuddyDash.Tests
                 Assert.True(Fasade.Instance.powerupManager.isPowerupActivated(PowerupType.Magnet));
                 play.Run("wait 1.5");
                 Assert.False(Fasade.Instance.powerupManager.isPowerupActivated(PowerupType.Magnet));
+
+                play.Record(r => r["inventory"]["MAGNET_6"] = 1);
+                Tab(play, "upgrades");
+                Assert.DoesNotContain(play.Screen().Split('\n'), l => l.Contains("UpgradeMAGNET/") && l.Contains("priceLabel"));
             }
         }
 
@@ -80,7 +83,7 @@ namespace BuddyDash.Tests
                 UnityPurchasing.ApproveNextPurchaseForTest();
                 play.Run("click UI_IapItem@buddyrun_item_coin_s.OnBtnBuy", "wait 0.5");
                 Assert.Contains("ErrorPopup", play.Screen());
-                Assert.Equal(1000, play.Number("TopBar/coinsLabel"));
+                Assert.Equal(1000, play.Number("coinContainer/coinsLabel"));
 
                 play.Record(r => r["inventory"][ConstData.IAP_BOOST_STARTER_PACK] = 1);
                 Tab(play, "packs");
@@ -97,12 +100,12 @@ namespace BuddyDash.Tests
                 Tab(play, "free");
                 play.Run("click UI_Panel_Shop.OnButton_LikeUsOnFacebook", "wait 0.5");
                 Assert.Contains("[url] " + ConstData.FB_LIKE_URL, play.Log);
-                int coins = play.Number("TopBar/coinsLabel");
+                int coins = play.Number("coinContainer/coinsLabel");
                 Assert.True(coins > 1000);
                 Assert.Null(play.Text("free/LikeUs"));
                 GsController.ClaimBonus(BonusCode.FB_LIKE);
                 play.Run("wait 0.5");
-                Assert.Equal(coins, play.Number("TopBar/coinsLabel"));
+                Assert.Equal(coins, play.Number("coinContainer/coinsLabel"));
             }
         }
 

@@ -66,14 +66,14 @@ namespace BuddyDash.Tests
                 Assert.True(Object.FindObjectOfType<UI_Panel_Shop>().free_FacebookLogin.activeSelf);
                 play.Run("click UI_Panel_Shop.OnButton_LoginToFacebook", "wait 0.5", "click FacebookConnectPopup.OnButtonConnect", "wait 1");
                 Assert.True(GameData.Instance.isSocial);
-                int coins = play.Number("TopBar/coinsLabel");
+                int coins = GameData.Instance.currencies.Coins;
                 Assert.True(coins > 1000);
                 Assert.Equal(Language.Get("__CONNECTED_TOOLTIP"), play.Text("Tooltip(Clone)/label"));
 
                 play.Run("click UI_Panel_MainMenu.OnButtonSettings", "wait 1");
                 Assert.False(Object.FindObjectOfType<UI_Panel_Settings>().socialLoginBtn.activeSelf);
                 play.Run("click UI_Panel_Settings.FacebookLogIn", "wait 1");
-                Assert.Equal(coins, play.Number("TopBar/coinsLabel"));
+                Assert.Equal(coins, GameData.Instance.currencies.Coins);
                 play.Run("click UI_Panel_MainMenu.OnButtonShop", "wait 1");
                 Assert.False(Object.FindObjectOfType<UI_Panel_Shop>().free_FacebookLogin.activeSelf);
             }
