@@ -112,7 +112,7 @@ namespace BuddyDash.Host
         };
 
         // Every unassigned engine-typed public field of the game's components gets a blank placeholder object,
-        // a label inside the object that is hidden with it.
+        // a label inside the object that is hidden with it (objects are filled first, so that the label finds it).
         public static void Fill(GameObject root)
         {
             foreach (var c in root.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.GetType().Assembly == typeof(GameData).Assembly))

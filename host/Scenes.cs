@@ -589,13 +589,14 @@ namespace BuddyDash.Host
                     enviroTrigger.Add<EnviroTriger>(t =>
                     {
                         t.qualityProfiledObjecrs = Many<MeshRenderer>(t.transform, "Detail", 2).ToArray();
+                        var portal = Go("Portal", t.transform, false).At(0, 0, 14);
+                        Box(portal, 1.2f, 1.2f, 1.2f, 1f);
                         t.interactiveObjects = new[] { -1, 1 }.Select(lane =>
                         {
                             var car = Go("Car", t.transform, false).At(lane * Lane, 0, 14);
                             Box(car, 1.8f, 1.5f, 4, 0.75f);
                             return (BaseInteractiveObject)car.Add<EnviroCar>();
-                        }).Append(Go("Portal", t.transform, false).At(0, 0, 14).Add<CollectableItem>(i => i.itemType = CollectableItemType.Portal)).ToArray();
-                        Box(t.interactiveObjects[2].gameObject, 1.2f, 1.2f, 1.2f, 1f);
+                        }).Append(portal.Add<CollectableItem>(i => i.itemType = CollectableItemType.Portal)).ToArray();
                     });
                     return block;
                 }).ToList()
