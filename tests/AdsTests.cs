@@ -73,8 +73,8 @@ namespace BuddyDash.Tests
             string folder = Path.Combine(Path.GetTempPath(), "buddydash-ads-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(folder, "videoAds"));
             foreach (string video in new[] { "a.mp4", "b.mp4", "c.mp4", "own.mp4" }) File.WriteAllText(Path.Combine(folder, "videoAds", video), "video " + video);
-            File.WriteAllText(Path.Combine(folder, "config.json"), "{\"appCanCacheVideosLimit\":3,\"settings\":[" + string.Join(",",
-                Ad("Overspin", 5, "a.mp4"), Ad("ZombieRush", 9, "b.mp4"), Ad("Tower", 1, "c.mp4"), Ad("Sneaky", 3, "../escape.mp4"), Ad("BuddyDash", 10, "own.mp4")) + "]}");
+            File.WriteAllText(Path.Combine(folder, "config.json"), "{\"appCanCacheVideosLimit\":4,\"settings\":[" + string.Join(",", Ad("Overspin", 5, "a.mp4"),
+                Ad("ZombieRush", 9, "b.mp4"), Ad("Tower", 1, "c.mp4"), Ad("Sneaky", 3, "../escape.mp4"), Ad("Gone", 4, "gone.mp4"), Ad("BuddyDash", 10, "own.mp4")) + "]}");
             using (var server = new Server(folder))
             using (var play = new Play(configure: s => s.AdsUrl = server.Url))
             {
@@ -91,6 +91,13 @@ namespace BuddyDash.Tests
                 Assert.Contains("[url] https://play.google.com/store/apps/details?id=com.examplestudio.ZombieRush", play.Log);
                 Assert.Equal(Path.Combine(cached, "a.mp4"), player.GetComponent<VideoPlayer>().url);
                 Assert.Contains("Overspin", PlayerPrefs.GetString("SandboxVideoAds_Data"));
+
+                // The next ads have no video (gone.mp4 is not on the server): the next cached one plays
+                play.Run("click VideoAdPlayer.OnAdClick", "wait 0.5");
+                Assert.Equal(Path.Combine(cached, "b.mp4"), player.GetComponent<VideoPlayer>().url);
+                Assert.Equal(1f, player.GetComponent<CanvasGroup>().alpha);
+                // and its failed download is not asked for again at once
+                Assert.Single(play.Log, l => l.StartsWith("[error] HTTP/1.1 404"));
 
                 File.WriteAllText(Path.Combine(cached, "old.mp4"), "no longer listed");
                 play.Restart();

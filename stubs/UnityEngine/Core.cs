@@ -191,7 +191,7 @@ namespace UnityEngine
     }
 
     // Web requests go over real HTTP; a frame that waits on one blocks until it is answered, so runs stay repeatable.
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         internal static readonly HttpClient Http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         private readonly System.Threading.Tasks.Task<(string text, string error)> _task;
@@ -213,6 +213,8 @@ namespace UnityEngine
         public override bool keepWaiting { get { _task.Wait(TimeSpan.FromSeconds(30)); return false; } }
         public string text { get { return _task.Result.text; } }
         public string error { get { return _task.Result.error; } }
+        // No native resources here to release.
+        public void Dispose() { }
     }
 
     public static class AudioListener

@@ -59,7 +59,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public const string kHttpVerbGET = "GET";
         public string url;
@@ -87,6 +87,9 @@ namespace UnityEngine.Networking
             });
             return op;
         }
+
+        // No native resources here to release.
+        public void Dispose() { }
     }
 }
 

@@ -90,6 +90,7 @@ namespace CallaFen
                 Debug.LogError(uwr.error);
 
                 File.Delete(tmpPath);
+                yield return new WaitForSecondsRealtime(30);
             } else {
                 Debug.Log("File successfully downloaded and saved to " + tmpPath);
 
@@ -98,6 +99,7 @@ namespace CallaFen
 
                 newVideoDownloadedCallback();
             }
+            uwr.Dispose();
             
             DownloadAllNotCachedVideos();
         }

@@ -89,6 +89,7 @@ namespace CallaFen
             {
                 _videoPlayer.url = localPath;
                 _videoPlayer.Prepare();
+                _videoPlayer.prepareCompleted -= PlayVideo;
                 _videoPlayer.prepareCompleted += PlayVideo; 
             }
             else

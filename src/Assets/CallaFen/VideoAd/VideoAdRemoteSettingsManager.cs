@@ -57,6 +57,7 @@ namespace CallaFen
             } else {
                 Debug.Log("ERROR: "+www.error);
             }
+            www.Dispose();
         }
     
         void Processjson(string jsonString){

@@ -94,16 +94,20 @@ namespace CallaFen
 
             for (int i = 0, c = remoteSettingsManager.adsList.Count; i < c; i++)
             {
-                nextAd = remoteSettingsManager.GetNextSettingAfter(progressData.currentVideoAdId);
+                nextAd = remoteSettingsManager.GetNextSettingAfter(nextAd == null ? progressData.currentVideoAdId : nextAd.id);
                 if (nextAd == null)
                 {
                     break;
                 }
                 
                 url = cache.GetLocalVideoUri(nextAd.video_name);
+                if (url != null)
+                {
+                    break;
+                }
             }
             
-            if (nextAd == null)
+            if (nextAd == null || url == null)
             {
                 return;
             }

@@ -70,6 +70,10 @@ public class RemoteData : MonoBehaviour {
         RemoteSettings.Updated += OnRemoteSettingsUpdated;
         OnRemoteSettingsUpdated();
     }
+
+    private void OnDestroy() {
+        RemoteSettings.Updated -= OnRemoteSettingsUpdated;
+    }
    
     #endregion
 
