@@ -334,7 +334,7 @@ namespace BuddyDash.Host
             movement.localTargets = lanes;
             movement.jumpSpeed = 11;
             movement.gravity = 30;
-            movement.slideSpeed = -20;
+            movement.slideSpeed = 20;
             movement.moveSpeed = 10;
             animation.shadowAnimator = Anim(shadow, "Idle", false, new[] { "Idle", "Run", "Hided", "Jump", "Slide" }.Select(n => State(n)).ToArray());
             animation.cameraAnimator = cameraAnimator;

@@ -106,6 +106,11 @@ namespace BuddyDash.Tests
                 Assert.Equal(-2.5f, runner.position.x, 1);
                 play.Run("swipe right", "swipe right", "swipe right", "wait 0.5");
                 Assert.Equal(2.5f, runner.position.x, 1);
+                // A slide in the air brings the runner down
+                play.Run("swipe up");
+                Assert.True(runner.position.y > 0.5f);
+                play.Run("swipe down", "wait 0.1");
+                Assert.Equal(0f, runner.position.y, 1);
 
                 var wall = Play.PlaceObstacle("Wall", 0, 3);
                 play.Run("swipe left", "wait 0.5");

@@ -19,6 +19,13 @@ namespace BuddyDash.Tests
             {
                 int price = GameData.Instance.shopInventoy.GetItemDetails(ConstData.ENERGY_DRINK_ID).coinsPrice;
                 Tab(play, "items");
+                // The shop opened again does not listen twice to the inventory, nor does a tab once closed
+                int listeners = GlobalMessenger.OnPlayerInventoryChanged.GetInvocationList().Length;
+                play.Run("click UI_Panel_Shop.OnButtonBack", "wait 1");
+                Tab(play, "upgrades");
+                play.Run("click UI_Panel_Shop.OnButtonBack", "wait 1");
+                Tab(play, "items");
+                Assert.Equal(listeners, GlobalMessenger.OnPlayerInventoryChanged.GetInvocationList().Length);
                 play.Run("click UI_ShopSingleUseItem@Item_ENERGY_DRINK.OnButtonBuy", "wait 0.5",
                     "click BuySingleItemPopup.OnButtonAdd", "click BuySingleItemPopup.OnButtonAdd", "click BuySingleItemPopup.OnButtonAdd", "click BuySingleItemPopup.OnButtonRemove");
                 Assert.Equal("x2", play.Text("selectedAmountLabel"));

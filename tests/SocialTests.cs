@@ -54,6 +54,11 @@ namespace BuddyDash.Tests
                 Assert.Contains("Entry0/nameLabel", play.Screen());
                 Assert.NotNull(play.Text("tournamentTimer"));
                 Assert.True(times.Count >= 2 && times[times.Count - 1] == times[times.Count - 2] - TimeSpan.FromSeconds(1));
+
+                // Last week's results: its winners, and confetti for the first
+                play.Run("click SubPanelTournament.OnBtnCheckResults", "wait 1.5");
+                Assert.NotNull(play.Text("Winner0/playerName"));
+                Assert.True(Fasade.Instance.fxController.uiKomfetti.isPlaying);
             }
         }
 

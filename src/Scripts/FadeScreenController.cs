@@ -68,8 +68,9 @@ public class FadeScreenController : MSingleton<FadeScreenController>
     {
         if (onFadeOut != null)
         {
-            onFadeOut();
+            UnityAction e = onFadeOut;
             onFadeOut = null;
+            e();
         }
     }
 
@@ -77,8 +78,9 @@ public class FadeScreenController : MSingleton<FadeScreenController>
     {
         if (onFadeIn != null)
         {
-            onFadeIn();
+            UnityAction e = onFadeIn;
             onFadeIn = null;
+            e();
         }
     }
 }

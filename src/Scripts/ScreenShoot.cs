@@ -10,7 +10,7 @@ public class ScreenShoot : MonoBehaviour
     {
         if (Input.GetKeyDown(key))
         {
-            ScreenCapture.CaptureScreenshot(DateTime.Now.ToString("__yyyy-MM-dd-hh-mm-ss") + ".png", scale);
+            ScreenCapture.CaptureScreenshot(DateTime.Now.ToString("__yyyy-MM-dd-HH-mm-ss") + ".png", scale);
         }
     }
 }

@@ -36,6 +36,7 @@ public class SubPanelHallOfFame : MonoBehaviour
             {
                 Destroy(go);
             }
+            _currentEntries.Clear();
         }
 
         StopCoroutine("AnimateCanvas");

@@ -86,6 +86,10 @@ public class SubPanelTournament : MonoBehaviour
 
     private void OnTournamentDataDownloaded(GetTournamentResponseData data)
     {
+        if (!gameObject.activeInHierarchy)
+        {
+            return;
+        }
         loadingIndicator.SetActive(false);
 
         if (data.succes)

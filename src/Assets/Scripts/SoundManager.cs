@@ -217,7 +217,6 @@ public class SoundManager : MSingleton<SoundManager>
                 _currentMainMusic.Stop();
             }
 
-            currentAmbientID = mainMusicClips.IndexOf(ambient);
             _currentMainMusic = ambient;
             _currentMainMusic.Play();
         }

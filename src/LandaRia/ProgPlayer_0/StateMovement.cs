@@ -268,7 +268,7 @@ public sealed class StateMovement : PlayerFsmState, IProgressionObject
             OnJumpDone();
         }
 
-        moveDirection.y = slideSpeed;
+        moveDirection.y = -slideSpeed;
         _isSliding = true;
         Fasade.Instance.fxController.SetFootstepsParticleEmmision(15);
 

@@ -92,6 +92,10 @@ public class FBProxy : MSingleton<FBProxy>
             {
                 callback(fbID, result.Texture);
             }
+            else
+            {
+                callback(fbID, GameData.Instance.defaultProfileAvatar);
+            }
         });
     }
 

@@ -21,7 +21,7 @@ public class WaitingScreen : MonoBehaviour
         {
             StartCoroutine("EnableDestroyBtnCorutine");
         }
-        return () => DestroyWaitingPopup();
+        return () => { if (this) DestroyWaitingPopup(); };
     }
 
     IEnumerator EnableDestroyBtnCorutine()

@@ -40,12 +40,12 @@ public class RocketWarningController : MonoBehaviour {
 	}
 	
 	void OnStartRun(){
-		currentWarnings.ForEach(o => o = 0);
+		for (int i = 0; i < currentWarnings.Count; i++) currentWarnings[i] = 0;
 		rocketIndicators.ForEach(o => o.SetActive(false));
 	}
 
 	void OnResetAndLoadMainScreen(){
-		currentWarnings.ForEach(o => o = 0);
+		for (int i = 0; i < currentWarnings.Count; i++) currentWarnings[i] = 0;
 		SoundManager.Instance.PauseSingleFx(Sfx_Single.Warning);
 		rocketIndicators.ForEach(o => o.SetActive(false));
 	}

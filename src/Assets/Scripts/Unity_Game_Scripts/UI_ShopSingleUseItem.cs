@@ -39,7 +39,7 @@ public class UI_ShopSingleUseItem : MonoBehaviour {
 		currentAmountLabel.text = string.Format(Language.Get("__YOU_HAVE"), GameData.Instance.playerInventory.GetItemAmount(_item.shortCode));
 	}
 
-	private void OnDestroy() {
+	private void OnDisable() {
 		GlobalMessenger.OnPlayerInventoryChanged -= OnInventoryChanged;
 	}
 }

@@ -60,7 +60,7 @@ public class UI_UpgradeItem : MonoBehaviour{
 		}
 	}
 
-	private void OnDestroy() {
+	private void OnDisable() {
 		GlobalMessenger.OnPlayerInventoryChanged -= OnPlayerInventoryChanged;
 	}
 

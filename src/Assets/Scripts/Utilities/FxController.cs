@@ -160,8 +160,8 @@ public class FxController : MonoBehaviour,IProgressionObject
         var em = windFx.emission;
         em.enabled = true;
 
-        StopCoroutine("PlayRandomCarSound");
-        StartCoroutine("PlayRandomCarSound");
+        CancelInvoke("PlayRandomCarSound");
+        Invoke("PlayRandomCarSound", Random.Range(6, 15));
     }
 
     private void PlayRandomCarSound()

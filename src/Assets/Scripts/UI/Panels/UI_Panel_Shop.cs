@@ -85,6 +85,7 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 	void OnDestroy()
 	{
 		GlobalMessenger.OnPlayerInventoryChanged -= OnInventoryChanged;
+		MSingleton<MissionManager>.Instance.onMissionSetUpdated -= RebuildSkipMissionItems;
 		MSingleton<AdsManager>.Instance.onVideoCooldownDone -= RebuildFreeCategory;
 	}
 

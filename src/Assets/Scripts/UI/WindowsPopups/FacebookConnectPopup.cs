@@ -31,6 +31,7 @@ public class FacebookConnectPopup : BasePopup {
 
 	private void OnLoginToFacebookDone(bool succes) {
 		if (!succes) {
+			HidePopup();
 			_callback(false);
 			_dectroyWaitingScreen();
 			MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get("__ERROR_TOOLTIP"));

@@ -13,8 +13,8 @@ public class TournamentResultPopup : BasePopup{
         weekLabel.text = string.Format(Language.Get("__RESULTS_WEEK"), _data.weekID);
         float delay = 0.35f;
         for(int i = _data.winners.Count - 1; i >-1 ; i--){
-        	entries[i].Init(_data.winners[i], delay);
         	entries[i].gameObject.SetActive(true);
+        	entries[i].Init(_data.winners[i], delay);
         	delay += 0.30f;
         }
     }

@@ -98,11 +98,11 @@ public class Balancer : MSingleton<Balancer>
             yield return new WaitForSeconds(3);
         }
         Debug.LogError("-------------------- Simulation set results");
-        float avgScore = _simulationResults.Sum(o => o.score) / _simulationResults.Count;
-        float avgCoin = _simulationResults.Sum(o => o.coins) / _simulationResults.Count;
-        float avgPowerups = _simulationResults.Sum(o => o.powerups) / _simulationResults.Count;
-        float avgLolipops = _simulationResults.Sum(o => o.lolipops) / _simulationResults.Count;
-        float avgUniqueParts = _simulationResults.Sum(o => o.uniqueParts) / _simulationResults.Count;
+        float avgScore = _simulationResults.Sum(o => o.score) / (float)_simulationResults.Count;
+        float avgCoin = _simulationResults.Sum(o => o.coins) / (float)_simulationResults.Count;
+        float avgPowerups = _simulationResults.Sum(o => o.powerups) / (float)_simulationResults.Count;
+        float avgLolipops = _simulationResults.Sum(o => o.lolipops) / (float)_simulationResults.Count;
+        float avgUniqueParts = _simulationResults.Sum(o => o.uniqueParts) / (float)_simulationResults.Count;
         Debug.LogError("T: " + data.time + " SM: " + (data.scoreMultiplayer + data.dailyBonusMultiplier));
         Debug.LogError("Lolipops: " + _simulationResults.Sum(o => o.lolipops) +" Avg: " + avgLolipops);
         Debug.LogError("Unique parts: " + _simulationResults.Sum(o => o.uniqueParts) + " Avg: " + avgUniqueParts);

@@ -86,6 +86,10 @@ public class WeeklyChallengeManager : MSingleton<WeeklyChallengeManager>
         {
             Debug.Log("New Weekly Challenge Downloaded");
         }
+        else
+        {
+            _isInitialized = false;
+        }
     }
 
     public void OnLolipopCollected(int amount)

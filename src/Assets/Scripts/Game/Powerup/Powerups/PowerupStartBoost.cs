@@ -50,7 +50,6 @@ public class PowerupStartBoost : BasePowerup
         //Disable  speed Boost in player
         Fasade.Instance.playerController.DeactivateSpeedBoost();
         Fasade.Instance.progressionManager.UnfreezeProgression();
-        base.Deactivate();
         fx.SetActive(false);
         if (playerReferenceHolder != null)
         {
