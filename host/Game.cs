@@ -56,8 +56,12 @@ namespace BuddyDash.Host
                     Swipe(argument);
                     break;
                 case "key":
-                    Engine.PressKey(argument.Length == 1 && char.IsDigit(argument[0]) ? (KeyCode)Enum.Parse(typeof(KeyCode), "Alpha" + argument)
-                        : (KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
+                    if (!Enum.TryParse(argument != null && argument.Length == 1 && char.IsDigit(argument[0]) ? "Alpha" + argument : argument, true, out KeyCode key))
+                    {
+                        Output?.Invoke("key KeyCode");
+                        return true;
+                    }
+                    Engine.PressKey(key);
                     Engine.Step();
                     break;
                 case "type":
@@ -66,7 +70,12 @@ namespace BuddyDash.Host
                     Engine.Step();
                     break;
                 case "wait":
-                    Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture));
+                    if (!float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+                    {
+                        Output?.Invoke("wait seconds");
+                        return true;
+                    }
+                    Engine.Run(seconds);
                     break;
                 case "app":
                     Engine.ApplicationPause(argument == "pause");
@@ -117,9 +126,12 @@ namespace BuddyDash.Host
             }
             else
             {
-                object[] args = argument == null ? new object[0] : new[] { Convert(argument, method.GetParameters()[0].ParameterType) };
-                try { method.Invoke(component, args); }
+                try { method.Invoke(component, argument == null ? new object[0] : new[] { Convert(argument, method.GetParameters()[0].ParameterType) }); }
                 catch (TargetInvocationException e) { Output?.Invoke("[exception] " + e.InnerException); }
+                catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException || e is ArgumentException)
+                {
+                    Output?.Invoke("not a " + method.GetParameters()[0].ParameterType.Name + ": " + argument);
+                }
             }
             Engine.Step();
         }

@@ -53,5 +53,15 @@ namespace BuddyDash.Tests
             Assert.DoesNotContain("[exception]", output);
             Assert.Equal(screens, Play(commands).Split("panel: ").Skip(1).ToArray());
         }
+
+        [Fact]
+        public void CommandsWithAMissingOrWrongArgument_AreAnsweredWithTheirForm_AndThePlayGoesOn()
+        {
+            string[] output = Play("key\nkey Nope\nwait\nwait abc\nclick MissionManager.SkipMission abc\nscreen\nquit\n").Split('\n').Select(l => l.Trim()).ToArray();
+            Assert.Equal(2, output.Count(l => l == "key KeyCode"));
+            Assert.Equal(2, output.Count(l => l == "wait seconds"));
+            Assert.Contains("not a Int32: abc", output);
+            Assert.Contains("panel: MainMenu", output);
+        }
     }
 }
