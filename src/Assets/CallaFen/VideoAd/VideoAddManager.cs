@@ -107,7 +107,7 @@ namespace CallaFen
                 }
             }
             
-            if (nextAd == null || url == null)
+            if (url == null)
             {
                 return;
             }
