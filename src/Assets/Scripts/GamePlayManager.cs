@@ -17,7 +17,7 @@ public class GamePlayManager : MonoBehaviour
     {
         if (!FBProxy.IsFbInitialized())
         {
-            MSingleton<FBProxy>.Instance.InitFacebook(MSingleton<FBProxy>.Instance.InitializeFbAnalytics);
+            FBProxy.Instance.InitFacebook(FBProxy.Instance.InitializeFbAnalytics);
         }
         GsController.Login(OnLoginDone);
 
@@ -25,7 +25,7 @@ public class GamePlayManager : MonoBehaviour
         if (!_loginAnswered)
         {
             _loginAnswered = true;
-            MSingleton<PopupManager>.Instance.CreatePopup(PopupType.Error, new ErrorPopupData(ErrorCode.E01));
+            PopupManager.Instance.CreatePopup(PopupType.Error, new ErrorPopupData(ErrorCode.E01));
         }
     }
 
@@ -37,11 +37,11 @@ public class GamePlayManager : MonoBehaviour
 
         if (!success)
         {
-            MSingleton<PopupManager>.Instance.CreatePopup(PopupType.Error, new ErrorPopupData(ErrorCode.E02));
+            PopupManager.Instance.CreatePopup(PopupType.Error, new ErrorPopupData(ErrorCode.E02));
             return;
         }
         //Skins follow the inventory that came with the login
-        MSingleton<SkinManager>.Instance.InitializeSkinManager();
+        SkinManager.Instance.InitializeSkinManager();
         LoadMainScreen();
     }
 
@@ -64,7 +64,7 @@ public class GamePlayManager : MonoBehaviour
         yield return new WaitForSeconds(runUnderWayDelay);
         if (TutorialManager.IS_IN_TUTORIAL)
         {
-            MSingleton<TutorialManager>.Instance.InitializeTutorial();
+            TutorialManager.Instance.InitializeTutorial();
         }
         else
         {
@@ -107,7 +107,7 @@ public class GamePlayManager : MonoBehaviour
             return;
         }
         SesionStats stats = Fasade.Instance.sesionStats;
-        MSingleton<PopupManager>.Instance.CreatePopup(PopupType.Revive, new RevivePopupData
+        PopupManager.Instance.CreatePopup(PopupType.Revive, new RevivePopupData
         {
             tokenPrice = stats.GetCurrentReviveCost(),
             numberOfReviwes = stats.GetNumberOfReviwesInCurrentSession(),
@@ -127,7 +127,7 @@ public class GamePlayManager : MonoBehaviour
     {
         if (Fasade.Instance.sesionStats.IsMysteryBoxAvailable())
         {
-            MSingleton<PopupManager>.Instance.CreatePopup(PopupType.MysteryBox, new MysteryBoxPopupPopupData(ShowEarnedMysteryBoxes));
+            PopupManager.Instance.CreatePopup(PopupType.MysteryBox, new MysteryBoxPopupPopupData(ShowEarnedMysteryBoxes));
         }
         else
         {
@@ -148,9 +148,9 @@ public class GamePlayManager : MonoBehaviour
         if (_afterRun)
         {
             _afterRun = false;
-            MSingleton<SkinManager>.Instance.TryToUnlockUniqueSkinDelayed();
+            SkinManager.Instance.TryToUnlockUniqueSkinDelayed();
             CountRunForRateUs();
-            MSingleton<ChangeLogController>.Instance.CheckChangeLog();
+            ChangeLogController.Instance.CheckChangeLog();
         }
     }
 
@@ -163,7 +163,7 @@ public class GamePlayManager : MonoBehaviour
         PlayerPrefs.SetInt("rateUsCounter", runs);
         if (runs >= RemoteData.RATE_US_POPUP_RUN_COUNT)
         {
-            MSingleton<PopupManager>.Instance.CreatePopup(PopupType.RateUs, new RateUsPopupData());
+            PopupManager.Instance.CreatePopup(PopupType.RateUs, new RateUsPopupData());
         }
     }
 

@@ -22,10 +22,10 @@ public class UI_Panel_Awards : MView<UIGamePlayPanel>{
 
 	public override void Show()
 	{
-		MSingleton<UiTopBar>.Instance.SetUiBackground(true);
+		UiTopBar.Instance.SetUiBackground(true);
 		AchievementManager.Instance.onAchievementUnlocked += RefreshAchievementCounter;
 		RefreshAchievementCounter();
-		MSingleton<UiTopBar>.Instance.SetVisible(true,true,false,false,false);
+		UiTopBar.Instance.SetVisible(true,true,false,false,false);
 		base.Show();
 	}
 
@@ -52,7 +52,7 @@ public class UI_Panel_Awards : MView<UIGamePlayPanel>{
 	}
 
 	void RefreshAchievementCounter(){
-		if(MSingleton<AchievementManager>.Instance.GetNumberOfReadyToClaimAchievements() > 0){
+		if(AchievementManager.Instance.GetNumberOfReadyToClaimAchievements() > 0){
 			achievementsCounterLabel.text = "!";
 			achievementsCounter.SetActive(true);
 		}else{
@@ -61,7 +61,7 @@ public class UI_Panel_Awards : MView<UIGamePlayPanel>{
 	}
 
 	public override void OnHided(){
-		MSingleton<UiTopBar>.Instance.SetUiBackground(false);
+		UiTopBar.Instance.SetUiBackground(false);
 		base.OnHided();
 	}
 

@@ -19,8 +19,8 @@ public class UI_Panel_Contest : MView<UIGamePlayPanel> {
 
 	public override void Show()
 	{
-		MSingleton<UiTopBar>.Instance.SetUiBackground(true);
-		MSingleton<UiTopBar>.Instance.SetVisible(false,false,false,false,false);
+		UiTopBar.Instance.SetUiBackground(true);
+		UiTopBar.Instance.SetVisible(false,false,false,false,false);
 		base.Show();
 	}
 
@@ -47,7 +47,7 @@ public class UI_Panel_Contest : MView<UIGamePlayPanel> {
 
 	public override void OnHided()
 	{
-		MSingleton<UiTopBar>.Instance.SetUiBackground(false);
+		UiTopBar.Instance.SetUiBackground(false);
 		base.OnHided();
 	}
 }

@@ -11,7 +11,7 @@ public class UI_Panel_Empty : MView<UIGamePlayPanel> {
 
 	public override void Show()
 	{
-		MSingleton<UiTopBar>.Instance.SetVisible(false,false,false,false,false);
+		UiTopBar.Instance.SetVisible(false,false,false,false,false);
 		base.Show();
 	}
 }

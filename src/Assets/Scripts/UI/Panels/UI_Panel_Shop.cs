@@ -50,14 +50,14 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 	// callbacks ------------------------------------------------------------------
 	public override void Show()
 	{
-		MSingleton<UiTopBar>.Instance. SetUiBackground(true);
+		UiTopBar.Instance. SetUiBackground(true);
 		GlobalMessenger.OnPlayerInventoryChanged += OnInventoryChanged ;
-		MSingleton<MissionManager>.Instance.onMissionSetUpdated += RebuildSkipMissionItems;
-		MSingleton<UiTopBar>.Instance. SetVisible(true, true, false, false, false);
+		MissionManager.Instance.onMissionSetUpdated += RebuildSkipMissionItems;
+		UiTopBar.Instance. SetVisible(true, true, false, false, false);
 		base.Show();
 		RebuildFreeCategory();
 		RebuildSkipMissionItems();
-		MSingleton<AdsManager>.Instance.onVideoCooldownDone += RebuildFreeCategory;
+		AdsManager.Instance.onVideoCooldownDone += RebuildFreeCategory;
 		OnInventoryChanged();
 	}
 
@@ -71,8 +71,8 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 	{
 		this.subController.HideAllSubcategories();
 		GlobalMessenger.OnPlayerInventoryChanged -= OnInventoryChanged;
-		MSingleton<MissionManager>.Instance.onMissionSetUpdated -= RebuildSkipMissionItems;
-		MSingleton<AdsManager>.Instance.onVideoCooldownDone -= RebuildFreeCategory;
+		MissionManager.Instance.onMissionSetUpdated -= RebuildSkipMissionItems;
+		AdsManager.Instance.onVideoCooldownDone -= RebuildFreeCategory;
 		base.Hide();
 	}
 
@@ -85,21 +85,21 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 	void OnDestroy()
 	{
 		GlobalMessenger.OnPlayerInventoryChanged -= OnInventoryChanged;
-		MSingleton<MissionManager>.Instance.onMissionSetUpdated -= RebuildSkipMissionItems;
-		MSingleton<AdsManager>.Instance.onVideoCooldownDone -= RebuildFreeCategory;
+		MissionManager.Instance.onMissionSetUpdated -= RebuildSkipMissionItems;
+		AdsManager.Instance.onVideoCooldownDone -= RebuildFreeCategory;
 	}
 
 	public override void OnHided()
     {
-		MSingleton<UiTopBar>.Instance.SetUiBackground(false);
+		UiTopBar.Instance.SetUiBackground(false);
 		base.OnHided();
 	}
 
 	// ----------------------------------------------------------------------------
 	void OnInventoryChanged()
 	{
-		this.starterPackItem.SetActive(MSingleton<GameData>.Instance.playerInventory.GetItemAmount("buddyrun_item_starter_pack") == 0);
-		this.doubelCoinsItem.SetActive(MSingleton<GameData>.Instance.playerInventory.GetItemAmount("buddyrun_item_double_coins") == 0);
+		this.starterPackItem.SetActive(GameData.Instance.playerInventory.GetItemAmount("buddyrun_item_starter_pack") == 0);
+		this.doubelCoinsItem.SetActive(GameData.Instance.playerInventory.GetItemAmount("buddyrun_item_double_coins") == 0);
 	}
 	
 	// free -----------------------------------------------------------------------
@@ -108,11 +108,11 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 		int itemCounter = 0;
 
 		// diamond
-		if(MSingleton<AdsManager>.Instance.HasRewardedVideo(false))
+		if(AdsManager.Instance.HasRewardedVideo(false))
 		{
 			itemCounter++;
-			this.free_VdoDiamond.SetActive(!MSingleton<GameData>.Instance.hasClaimedVideoGemBonus);
-			this.free_VdoMysteryBox.SetActive(MSingleton<GameData>.Instance.hasClaimedVideoGemBonus);
+			this.free_VdoDiamond.SetActive(!GameData.Instance.hasClaimedVideoGemBonus);
+			this.free_VdoMysteryBox.SetActive(GameData.Instance.hasClaimedVideoGemBonus);
 		}
 		else
 		{
@@ -121,7 +121,7 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 		}
 
 		// unity coins
-		if(MSingleton<AdsManager>.Instance.HasRewardedVideo(false))
+		if(AdsManager.Instance.HasRewardedVideo(false))
 		{
 			itemCounter++;
 			this.free_VdoUnityCoins.SetActive(true);
@@ -132,7 +132,7 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 		}
 
 		// social
-		if(MSingleton<GameData>.Instance.isSocial)
+		if(GameData.Instance.isSocial)
 		{
 			this.free_FacebookLogin.SetActive(false);
 		}
@@ -143,7 +143,7 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 		}
 
 		// fb like us
-		if(MSingleton<GameData>.Instance.hasClaimedFbLikeBonus == false)
+		if(GameData.Instance.hasClaimedFbLikeBonus == false)
 		{
 			this.free_FbLikeUs.SetActive(true);
 			itemCounter++;
@@ -168,7 +168,7 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 	// events
 	public void OnButton_LoginToFacebook()
 	{
-		MSingleton<PopupManager>.Instance.CreatePopup<FacebookConnectPopupData>(
+		PopupManager.Instance.CreatePopup<FacebookConnectPopupData>(
 			PopupType.FacebookConnect,
 			new FacebookConnectPopupData(
 				new Action<bool>(this.OnConnectedToFacebookInGame)
@@ -189,15 +189,15 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 	{
 		Application.OpenURL(ConstData.FB_LIKE_URL);
 		GsController.ClaimBonus(BonusCode.FB_LIKE, null);
-		MSingleton<GameData>.Instance.hasClaimedFbLikeBonus = true;
+		GameData.Instance.hasClaimedFbLikeBonus = true;
 		this.free_FbLikeUs.SetActive(false);
 		RebuildFreeCategory();
 	}
 
 	public void OnButton_WatchVdo_Chartboost()
 	{
-		this._closeWaitingScreen = MSingleton<PopupManager>.Instance.CreateWaitingPopup(string.Empty, false);
-		MSingleton<AdsManager>.Instance.ShowRewardedVideo(OnRewardedVdoDone_Chartboost);
+		this._closeWaitingScreen = PopupManager.Instance.CreateWaitingPopup(string.Empty, false);
+		AdsManager.Instance.ShowRewardedVideo(OnRewardedVdoDone_Chartboost);
 
 		free_VdoDiamond.SetActive(false);
 		free_VdoMysteryBox.SetActive(false);
@@ -209,16 +209,16 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 		if(success == true)
 		{
 			// diamond
-			if(MSingleton<GameData>.Instance.hasClaimedVideoGemBonus == false)
+			if(GameData.Instance.hasClaimedVideoGemBonus == false)
 			{
-				MSingleton<GameData>.Instance.hasClaimedVideoGemBonus = true;
+				GameData.Instance.hasClaimedVideoGemBonus = true;
 
 				GsController.ClaimBonus(BonusCode.VIDEO_GEM, null);
 			}
 			// mystery box
 			else
 			{
-				MSingleton<PopupManager>.Instance.CreatePopup<MysteryBoxPopupPopupData>(
+				PopupManager.Instance.CreatePopup<MysteryBoxPopupPopupData>(
 					PopupType.MysteryBox,
 					new MysteryBoxPopupPopupData(null)
 				);
@@ -226,7 +226,7 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 		}
 		else
 		{
-			MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get("__ERROR_TOOLTIP"));
+			PopupManager.Instance.CreateTooltip(Language.Get("__ERROR_TOOLTIP"));
 		}
 
 		if(_closeWaitingScreen != null)
@@ -239,8 +239,8 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 
 	public void OnButton_WatchVdo_Unity()
 	{
-		this._closeWaitingScreen = MSingleton<PopupManager>.Instance.CreateWaitingPopup(string.Empty, false);
-		MSingleton<AdsManager>.Instance.ShowRewardedVideo(OnRewardedVdoDone_Unity);
+		this._closeWaitingScreen = PopupManager.Instance.CreateWaitingPopup(string.Empty, false);
+		AdsManager.Instance.ShowRewardedVideo(OnRewardedVdoDone_Unity);
 
 		free_VdoUnityCoins.SetActive(false);
 		itemCounterObject.SetActive(false);
@@ -255,7 +255,7 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 		}
 		else
 		{
-			MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get("__ERROR_TOOLTIP"));
+			PopupManager.Instance.CreateTooltip(Language.Get("__ERROR_TOOLTIP"));
 		}
 
 		if(_closeWaitingScreen != null)
@@ -269,8 +269,8 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 	// skip missions --------------------------------------------------------------
 	void RebuildSkipMissionItems()
 	{
-		MissionSet currentDailyMissionSet = MSingleton<MissionManager>.Instance.GetCurrentMissionSet();
-		MissionStatus missionState = MSingleton<MissionManager>.Instance.missionStatus;
+		MissionSet currentDailyMissionSet = MissionManager.Instance.GetCurrentMissionSet();
+		MissionStatus missionState = MissionManager.Instance.missionStatus;
 
 		if(currentDailyMissionSet == null || missionState == null)
 		{
@@ -297,15 +297,15 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 	private System.Action _skipMissionWaitingScreen;
 	public void SkipMission(int missionID)
 	{
-		int price = MSingleton<MissionManager>.Instance.GetSkipMissionPrice();
+		int price = MissionManager.Instance.GetSkipMissionPrice();
 
-		if(MSingleton<GameData>.Instance.currencies.Coins < price)
+		if(GameData.Instance.currencies.Coins < price)
 		{
-			MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get("__NO_MONEY_COINS"));
+			PopupManager.Instance.CreateTooltip(Language.Get("__NO_MONEY_COINS"));
 		}
 		else
 		{
-			_skipMissionWaitingScreen = MSingleton<PopupManager>.Instance.CreateWaitingPopup(string.Empty, false);
+			_skipMissionWaitingScreen = PopupManager.Instance.CreateWaitingPopup(string.Empty, false);
 			GsController.SkipMission(price, missionID, OnMissionSkipped);
 		}
 	}
@@ -314,7 +314,7 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 	{
 		if(succes == true)
 		{
-			MSingleton<MissionManager>.Instance.SkipMission(skippedMissionID);
+			MissionManager.Instance.SkipMission(skippedMissionID);
 			this.RebuildSkipMissionItems();
 		}
 		

@@ -14,7 +14,7 @@ public class UiLeaderboardEntry : MonoBehaviour {
 	public void Init (LeaderboardEntry entry) {
 		rankLabel.text = entry.rank.ToString();
 		nameLabel.text = entry.userName;
-		flag.sprite = MSingleton<GameData>.Instance.GetFlag (entry.country);
+		flag.sprite = GameData.Instance.GetFlag (entry.country);
 		scoreLabel.text = entry._SCORE.ToString();
 
 		if (entry.userId == GameData.gsUserID) {
@@ -24,7 +24,7 @@ public class UiLeaderboardEntry : MonoBehaviour {
 		}
 
 		if (entry.externalIds.FB != null) {
-			MSingleton<GameData>.Instance.GetUserProfilePicture (entry.externalIds.FB, OnAvatarDownloaded);
+			GameData.Instance.GetUserProfilePicture (entry.externalIds.FB, OnAvatarDownloaded);
 		}
 			
 		gameObject.SetActive (true);

@@ -42,17 +42,17 @@ public class UiTopBar : MSingleton<UiTopBar> {
 	}
 	
 	private void OnCurrenciesUpdatedListner() {
-		coinsLabel.text = MSingleton<GameData>.Instance.currencies.Coins.ToString();
-		tokensLabel.text = MSingleton<GameData>.Instance.currencies.Tokens.ToString();
+		coinsLabel.text = GameData.Instance.currencies.Coins.ToString();
+		tokensLabel.text = GameData.Instance.currencies.Tokens.ToString();
 	}
 
 	private void OnScoreMultiplayersChanged() {
-		scoreMultiplierLabel.text = "x" + MSingleton<GameData>.Instance.GetCurrentMultiplayer();
+		scoreMultiplierLabel.text = "x" + GameData.Instance.GetCurrentMultiplayer();
 	}
 
 	private void OnPlayerInventoryChanged() {
-		shieldLabel.text = MSingleton<GameData>.Instance.playerInventory.GetItemAmount("_ENERGY_DRINK").ToString();
-		permanentDoubleCoinIcon.SetActive(MSingleton<GameData>.Instance.playerInventory.HasPermanentDoubleCoin());
+		shieldLabel.text = GameData.Instance.playerInventory.GetItemAmount("_ENERGY_DRINK").ToString();
+		permanentDoubleCoinIcon.SetActive(GameData.Instance.playerInventory.HasPermanentDoubleCoin());
 	}
 
 	private void OnDestroy() {

@@ -82,25 +82,25 @@ public class UI_Panel_InGame : MView<UIGamePlayPanel>
 
     public override void Show()
     {
-        MSingleton<WeeklyChallengeManager>.Instance.onWeeklyChallengeUpdated += OnWcUpdated;
+        WeeklyChallengeManager.Instance.onWeeklyChallengeUpdated += OnWcUpdated;
         OnWcUpdated();
 
-        doubleCoinsIcon.SetActive(MSingleton<GameData>.Instance.playerInventory.HasPermanentDoubleCoin());
-        MSingleton<UiTopBar>.Instance.SetVisible(false, false, false, false, false);
+        doubleCoinsIcon.SetActive(GameData.Instance.playerInventory.HasPermanentDoubleCoin());
+        UiTopBar.Instance.SetVisible(false, false, false, false, false);
 
         base.Show();
     }
 
     public void OnButtonPause()
     {
-        MSingleton<Fasade>.Instance.gamePlayManager.PauseGame();
+        Fasade.Instance.gamePlayManager.PauseGame();
     }
 
     private void OnWcUpdated()
     {
-        if (MSingleton<WeeklyChallengeManager>.Instance.isChallengeAvailable)
+        if (WeeklyChallengeManager.Instance.isChallengeAvailable)
         {
-            wcStatus.text = MSingleton<WeeklyChallengeManager>.Instance.GetStatus();
+            wcStatus.text = WeeklyChallengeManager.Instance.GetStatus();
             wcPanel.SetActive(true);
 
             if (iconAnimator.isInitialized)
@@ -116,12 +116,12 @@ public class UI_Panel_InGame : MView<UIGamePlayPanel>
 
     public override void OnHided()
     {
-        MSingleton<WeeklyChallengeManager>.Instance.onWeeklyChallengeUpdated -= OnWcUpdated;
+        WeeklyChallengeManager.Instance.onWeeklyChallengeUpdated -= OnWcUpdated;
         base.OnHided();
     }
 
     void OnDestroy()
     {
-        MSingleton<WeeklyChallengeManager>.Instance.onWeeklyChallengeUpdated -= OnWcUpdated;
+        WeeklyChallengeManager.Instance.onWeeklyChallengeUpdated -= OnWcUpdated;
     }
 }

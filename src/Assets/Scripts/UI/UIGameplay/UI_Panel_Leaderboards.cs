@@ -29,8 +29,8 @@ public class UI_Panel_Leaderboards : MView<UIGamePlayPanel>
 
     public override void Show()
     {
-        MSingleton<UiTopBar>.Instance.SetUiBackground(true);
-        MSingleton<UiTopBar>.Instance.SetVisible(false, false, false, false, false);
+        UiTopBar.Instance.SetUiBackground(true);
+        UiTopBar.Instance.SetVisible(false, false, false, false, false);
         base.Show();
     }
 
@@ -47,8 +47,8 @@ public class UI_Panel_Leaderboards : MView<UIGamePlayPanel>
 
     public void OnButtonJoinCompetition()
     {
-        _dectroyWaitingScreen = MSingleton<PopupManager>.Instance.CreateWaitingPopup("Loading...", false);
-        MSingleton<FBProxy>.Instance.LoginToFacebook( OnLoginToFacebookDone );
+        _dectroyWaitingScreen = PopupManager.Instance.CreateWaitingPopup("Loading...", false);
+        FBProxy.Instance.LoginToFacebook( OnLoginToFacebookDone );
     }
 
     void OnLoginToFacebookDone(bool succes)
@@ -56,7 +56,7 @@ public class UI_Panel_Leaderboards : MView<UIGamePlayPanel>
         if(!succes)
         {
             _dectroyWaitingScreen();
-            MSingleton<PopupManager>.Instance.CreateTooltip (Language.Get ("__ERROR_TOOLTIP"));
+            PopupManager.Instance.CreateTooltip (Language.Get ("__ERROR_TOOLTIP"));
         }else
         {
             GsController.ConnectUserToGSviaFB(OnPlayerConnectedToGSviaFacebook);
@@ -67,7 +67,7 @@ public class UI_Panel_Leaderboards : MView<UIGamePlayPanel>
     {
         _dectroyWaitingScreen ();
         GsController.ClaimBonus (BonusCode.FB_LOGIN, null);
-        MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get("__CONNECTED_TOOLTIP"));
+        PopupManager.Instance.CreateTooltip(Language.Get("__CONNECTED_TOOLTIP"));
         uiManager.SwitchPanel (UIGamePlayPanel.MainMenu);
     }
 
@@ -79,7 +79,7 @@ public class UI_Panel_Leaderboards : MView<UIGamePlayPanel>
 
     public void OnButtonInvite()
     {
-        MSingleton<FBProxy>.Instance.OpenInviteDialog ();
+        FBProxy.Instance.OpenInviteDialog ();
     }
 
     public override void Hide()
@@ -96,7 +96,7 @@ public class UI_Panel_Leaderboards : MView<UIGamePlayPanel>
 
     public override void OnHided()
     {
-        MSingleton<UiTopBar>.Instance.SetUiBackground(false);
+        UiTopBar.Instance.SetUiBackground(false);
         base.OnHided();
     }
 }

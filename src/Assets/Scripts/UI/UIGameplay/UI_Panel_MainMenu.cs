@@ -23,9 +23,9 @@ public class UI_Panel_MainMenu : MView<UIGamePlayPanel>
 
     public override void Show()
     {
-        MSingleton<SoundManager>.Instance.PlayAmbient(Sfx_Ambient.Town);
+        SoundManager.Instance.PlayAmbient(Sfx_Ambient.Town);
 
-        int readyToClaim = MSingleton<AchievementManager>.Instance.GetNumberOfReadyToClaimAchievements();
+        int readyToClaim = AchievementManager.Instance.GetNumberOfReadyToClaimAchievements();
         if (readyToClaim > 0)
         {
             achievementsCounterLabel.text = "!";
@@ -36,8 +36,8 @@ public class UI_Panel_MainMenu : MView<UIGamePlayPanel>
             achievementsCounter.SetActive(false);
         }
 
-        MSingleton<UiTopBar>.Instance.SetVisible(false, false, false, false, true);
-        MSingleton<PribeNex.AdsManager>.Instance.onVideoCooldownDone += OnVdoAddCooldownDone;
+        UiTopBar.Instance.SetVisible(false, false, false, false, true);
+        AdsManager.Instance.onVideoCooldownDone += OnVdoAddCooldownDone;
         itemCounterObject.SetActive(false);
 
         btnDiamond.SetActive(false);
@@ -54,13 +54,13 @@ public class UI_Panel_MainMenu : MView<UIGamePlayPanel>
 
     public void OnButtonMoreGames()
     {
-        MSingleton<PopupManager>.Instance.CreatePopup<MoreGames_Popup_Data> (PopupType.MoreGames, new MoreGames_Popup_Data());
+        PopupManager.Instance.CreatePopup<MoreGames_Popup_Data> (PopupType.MoreGames, new MoreGames_Popup_Data());
     }
 
 
     public void OnButtonPolishGroup()
     {
-        MSingleton<PopupManager>.Instance.CreatePopup<FacebookGroupPopupData>(PopupType.FacebookGroup, new FacebookGroupPopupData());
+        PopupManager.Instance.CreatePopup<FacebookGroupPopupData>(PopupType.FacebookGroup, new FacebookGroupPopupData());
     }
 
 
@@ -72,15 +72,15 @@ public class UI_Panel_MainMenu : MView<UIGamePlayPanel>
 
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape) && !TutorialManager.IS_IN_TUTORIAL && MSingleton<PopupManager>.Instance.currentPopups == 0)
+        if (Input.GetKeyDown(KeyCode.Escape) && !TutorialManager.IS_IN_TUTORIAL && PopupManager.Instance.currentPopups == 0)
         {
-            MSingleton<PopupManager>.Instance.CreatePopup<QuitPopupData>(PopupType.QuitPopup, new QuitPopupData ());
+            PopupManager.Instance.CreatePopup<QuitPopupData>(PopupType.QuitPopup, new QuitPopupData ());
         }
     }
 
     public void OnButtonDaillyChallenge()
     {
-        MSingleton<PopupManager>.Instance.CreatePopup<DaillyChallengePopupData>(PopupType.DaillyChallange, new DaillyChallengePopupData ());
+        PopupManager.Instance.CreatePopup<DaillyChallengePopupData>(PopupType.DaillyChallange, new DaillyChallengePopupData ());
     }
  
 
@@ -88,22 +88,22 @@ public class UI_Panel_MainMenu : MView<UIGamePlayPanel>
     void RefreshItemCounter()
     {
         int tmpCounter = 0;
-        if(MSingleton<PribeNex.AdsManager>.Instance.HasRewardedVideo(false))
+        if(AdsManager.Instance.HasRewardedVideo(false))
         {
            tmpCounter++;
         }
 
-        if(MSingleton<PribeNex.AdsManager>.Instance.HasRewardedVideo(false))
+        if(AdsManager.Instance.HasRewardedVideo(false))
         {
             tmpCounter++;
         }
 
-        if (!MSingleton<GameData>.Instance.isSocial)
+        if (!GameData.Instance.isSocial)
         {
             tmpCounter++;
         }
 
-        if (!MSingleton<GameData>.Instance.hasClaimedFbLikeBonus)
+        if (!GameData.Instance.hasClaimedFbLikeBonus)
         {
             tmpCounter++;
         }
@@ -124,9 +124,9 @@ public class UI_Panel_MainMenu : MView<UIGamePlayPanel>
         btnDiamond.SetActive(false);
         btnBox.SetActive(false);
 
-        if(MSingleton<PribeNex.AdsManager>.Instance.HasRewardedVideo(false))
+        if(AdsManager.Instance.HasRewardedVideo(false))
         {
-            if(!MSingleton<GameData>.Instance.hasClaimedVideoGemBonus)
+            if(!GameData.Instance.hasClaimedVideoGemBonus)
             {
                 btnDiamond.SetActive(true);
                 btnBox.SetActive(false);
@@ -144,7 +144,7 @@ public class UI_Panel_MainMenu : MView<UIGamePlayPanel>
         string title = string.Empty;
         string message = string.Empty;
 
-        if(!MSingleton<GameData>.Instance.hasClaimedVideoGemBonus)
+        if(!GameData.Instance.hasClaimedVideoGemBonus)
         {
             title   = Language.Get("__FREE_DIAMONDS");
             message = Language.Get("__FREE_DIAMONDS_D");
@@ -155,16 +155,16 @@ public class UI_Panel_MainMenu : MView<UIGamePlayPanel>
             message = Language.Get("__FREE_MYSTERY_BOX_D");
         }
 
-        MSingleton<PopupManager>.Instance.CreatePopup<SimplePopupData>(PopupType.SimplePopup, new SimplePopupData(
+        PopupManager.Instance.CreatePopup<SimplePopupData>(PopupType.SimplePopup, new SimplePopupData(
             title,
             message,
-            MSingleton<GameData>.Instance.GetIcon("_VDO"),
+            GameData.Instance.GetIcon("_VDO"),
             Language.Get("__NO"),
             Language.Get("__YES"),
             delegate ()
             {
-                _closeWaitingScreen = MSingleton<PopupManager>.Instance.CreateWaitingPopup("Loading...", false);
-                MSingleton<PribeNex.AdsManager>.Instance.ShowRewardedVideo(OnRewardedVdoDone);
+                _closeWaitingScreen = PopupManager.Instance.CreateWaitingPopup("Loading...", false);
+                AdsManager.Instance.ShowRewardedVideo(OnRewardedVdoDone);
                 RefreshItemCounter();
                 btnDiamond.SetActive(false);
                 btnBox.SetActive(false);
@@ -178,18 +178,18 @@ public class UI_Panel_MainMenu : MView<UIGamePlayPanel>
         Debug.LogError("OnRewardedVdoDone");
         if(success)
         {
-            if(!MSingleton<GameData>.Instance.hasClaimedVideoGemBonus)
+            if(!GameData.Instance.hasClaimedVideoGemBonus)
             {
-                MSingleton<GameData>.Instance.hasClaimedVideoGemBonus = true;
+                GameData.Instance.hasClaimedVideoGemBonus = true;
                 GsController.ClaimBonus(BonusCode.VIDEO_GEM, null);
             }else
             {
-                MSingleton<PopupManager>.Instance.CreatePopup<MysteryBoxPopupPopupData>(PopupType.MysteryBox, new MysteryBoxPopupPopupData(null));
+                PopupManager.Instance.CreatePopup<MysteryBoxPopupPopupData>(PopupType.MysteryBox, new MysteryBoxPopupPopupData(null));
             }
         }
         else
         {
-            MSingleton<PopupManager>.Instance.CreateTooltip (Language.Get ("__ERROR_TOOLTIP"));
+            PopupManager.Instance.CreateTooltip (Language.Get ("__ERROR_TOOLTIP"));
         }
 
         if(_closeWaitingScreen != null)
@@ -206,12 +206,12 @@ public class UI_Panel_MainMenu : MView<UIGamePlayPanel>
 
     public void OnButtonBonus()
     {
-        MSingleton<PopupManager>.Instance.CreatePopup<DailyBonusPopupData>(PopupType.DailyBonus, new DailyBonusPopupData ());
+        PopupManager.Instance.CreatePopup<DailyBonusPopupData>(PopupType.DailyBonus, new DailyBonusPopupData ());
     }
 
     public void OnButtonWC()
     {
-        MSingleton<PopupManager>.Instance.CreatePopup<WeeklyChallengePopupData>(PopupType.WeeklyChallenge, new WeeklyChallengePopupData ());
+        PopupManager.Instance.CreatePopup<WeeklyChallengePopupData>(PopupType.WeeklyChallenge, new WeeklyChallengePopupData ());
     }
 
     public override UIGamePlayPanel Type
@@ -251,13 +251,13 @@ public class UI_Panel_MainMenu : MView<UIGamePlayPanel>
 
     public void OnButtonPlay()
     {
-        MSingleton<Fasade>.Instance.gamePlayManager.StartGame ();
+        Fasade.Instance.gamePlayManager.StartGame ();
     }
 
     public override void Hide()
     {
-        MSingleton<SoundManager>.Instance.StopAmbient(Sfx_Ambient.Town);
-        MSingleton<PribeNex.AdsManager>.Instance.onVideoCooldownDone -= OnVdoAddCooldownDone;
+        SoundManager.Instance.StopAmbient(Sfx_Ambient.Town);
+        AdsManager.Instance.onVideoCooldownDone -= OnVdoAddCooldownDone;
         btnDiamond.SetActive(false);
         btnBox.SetActive(false);
 
@@ -266,6 +266,6 @@ public class UI_Panel_MainMenu : MView<UIGamePlayPanel>
 
     void OnDestroy()
     {
-        MSingleton<PribeNex.AdsManager>.Instance.onVideoCooldownDone -= OnVdoAddCooldownDone;
+        AdsManager.Instance.onVideoCooldownDone -= OnVdoAddCooldownDone;
     }
 }

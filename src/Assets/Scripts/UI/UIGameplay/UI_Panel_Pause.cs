@@ -41,11 +41,11 @@ public class UI_Panel_Pause : MView<UIGamePlayPanel>
 
     public override void Show()
     {
-        MSingleton<SoundManager>.Instance.LowerMasterVolume(true);
+        SoundManager.Instance.LowerMasterVolume(true);
         preLevelBoostPanel.SetVisible(false);
-        MSingleton<UiTopBar>.Instance.SetUiBackground(true);
+        UiTopBar.Instance.SetUiBackground(true);
         createdLetters.Clear ();
-        MSingleton<UiTopBar>.Instance.SetVisible(true, true, false, false, false);
+        UiTopBar.Instance.SetVisible(true, true, false, false, false);
         base.Show();
 
         //default to pause
@@ -56,13 +56,13 @@ public class UI_Panel_Pause : MView<UIGamePlayPanel>
         counterLabel.text = timeLeft.ToString();
         nextDailyMissionTimer.text = string.Empty;
 
-        if(MSingleton<DailyChallengeManager>.Instance.isAvailable)
+        if(DailyChallengeManager.Instance.isAvailable)
         {
             dailyMissionEnabledObject.SetActive(true);
             dailyMissionDisabledObject.SetActive(false);
 
             //collected lettters
-            foreach(char t in MSingleton<Fasade>.Instance.sesionStats._lettersCollected)
+            foreach(char t in Fasade.Instance.sesionStats._lettersCollected)
             {
                 GameObject go = Instantiate (letterPrefab, letterContainer);
                 go.GetComponent<UiPausePanel_CollectableLetter>().Init (true, t.ToString ());
@@ -70,7 +70,7 @@ public class UI_Panel_Pause : MView<UIGamePlayPanel>
             }
 
             //left
-            foreach (char t in MSingleton<Fasade>.Instance.sesionStats._lettersToCollect)
+            foreach (char t in Fasade.Instance.sesionStats._lettersToCollect)
             {
                 GameObject go = Instantiate (letterPrefab, letterContainer);
                 go.GetComponent<UiPausePanel_CollectableLetter>().Init (false, t.ToString ());
@@ -82,12 +82,12 @@ public class UI_Panel_Pause : MView<UIGamePlayPanel>
         {
             dailyMissionEnabledObject.SetActive(false);
             dailyMissionDisabledObject.SetActive(true);
-            MSingleton<DailyBonusCounter>.Instance.onDailyBonusTimeUpdated += UpdateDailyBonusCounter;
-            MSingleton<DailyBonusCounter>.Instance.onDailyBonusReady += OnDailyMissionReady;
+            DailyBonusCounter.Instance.onDailyBonusTimeUpdated += UpdateDailyBonusCounter;
+            DailyBonusCounter.Instance.onDailyBonusReady += OnDailyMissionReady;
         }
 
-        MissionSet missionSet = MSingleton<MissionManager>.Instance.GetCurrentMissionSet();
-        MissionStatus missionStatus = MSingleton<MissionManager>.Instance.GetCurrentMissionStatus();
+        MissionSet missionSet = MissionManager.Instance.GetCurrentMissionSet();
+        MissionStatus missionStatus = MissionManager.Instance.GetCurrentMissionStatus();
 
         bool hasMission = missionSet != null && missionStatus != null;
         missionContainer.SetActive(hasMission);
@@ -106,15 +106,15 @@ public class UI_Panel_Pause : MView<UIGamePlayPanel>
 
     public override void Hide()
     {
-        MSingleton<SoundManager>.Instance.LowerMasterVolume(false);
+        SoundManager.Instance.LowerMasterVolume(false);
         preLevelBoostPanel.SetVisible(true);
         foreach (GameObject go in createdLetters)
         {
             Destroy (go);
         }
         createdLetters.Clear ();
-        MSingleton<DailyBonusCounter>.Instance.onDailyBonusReady -= OnDailyMissionReady;
-        MSingleton<DailyBonusCounter>.Instance.onDailyBonusTimeUpdated -= UpdateDailyBonusCounter;
+        DailyBonusCounter.Instance.onDailyBonusReady -= OnDailyMissionReady;
+        DailyBonusCounter.Instance.onDailyBonusTimeUpdated -= UpdateDailyBonusCounter;
         base.Hide();
     }
 
@@ -127,9 +127,9 @@ public class UI_Panel_Pause : MView<UIGamePlayPanel>
             Destroy(go);
         }
         createdLetters.Clear();
-        MSingleton<DailyBonusCounter>.Instance.onDailyBonusReady -= OnDailyMissionReady;
-        MSingleton<DailyBonusCounter>.Instance.onDailyBonusTimeUpdated -= UpdateDailyBonusCounter;
-        MSingleton<SoundManager>.Instance.LowerMasterVolume(false);
+        DailyBonusCounter.Instance.onDailyBonusReady -= OnDailyMissionReady;
+        DailyBonusCounter.Instance.onDailyBonusTimeUpdated -= UpdateDailyBonusCounter;
+        SoundManager.Instance.LowerMasterVolume(false);
         base.HideImmediately();
     }
 
@@ -149,8 +149,8 @@ public class UI_Panel_Pause : MView<UIGamePlayPanel>
         {
             mainCamera.enabled = true;
         }
-        MSingleton<UiTopBar>.Instance.SetUiBackground(false);
-        MSingleton<UiTopBar>.Instance.SetVisible(false, false, false, false, false);
+        UiTopBar.Instance.SetUiBackground(false);
+        UiTopBar.Instance.SetVisible(false, false, false, false, false);
 
         panelBody.SetActive(false);
         panelCounter.SetActive(true);
@@ -161,22 +161,22 @@ public class UI_Panel_Pause : MView<UIGamePlayPanel>
     {
         while(timeLeft > 0)
         {
-            MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.PauseCounter);
+            SoundManager.Instance.PlaySingleSfx(Sfx_Single.PauseCounter);
             timeLeft--;
             counterLabel.text = timeLeft.ToString();
             yield return new WaitForSecondsRealtime(0.5f);
         }
 
-        MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.Shoot);
+        SoundManager.Instance.PlaySingleSfx(Sfx_Single.Shoot);
 
         CancelInvoke("Counter");
-        MSingleton<Fasade>.Instance.gamePlayManager.ResumeGame();
+        Fasade.Instance.gamePlayManager.ResumeGame();
     }
 
     public void OnButtonGoToMenu()
     {
         preLevelBoostPanel.SetVisible(true);
-        MSingleton<UiTopBar>.Instance.SetUiBackground(false);
-        MSingleton<Fasade>.Instance.gamePlayManager.LoadMainScreen();
+        UiTopBar.Instance.SetUiBackground(false);
+        Fasade.Instance.gamePlayManager.LoadMainScreen();
     }
 }

@@ -38,13 +38,13 @@ public class UI_Panel_Result : MView<UIGamePlayPanel>
 
     public override void Show()
     {
-        MSingleton<UiTopBar>.Instance.SetUiBackground(true);
+        UiTopBar.Instance.SetUiBackground(true);
         Time.timeScale = 1;
         sessionScore.text = "0";
         sessionCoins.text = "0";
         bonusCoins.text = "0";
         bonusCoins.gameObject.SetActive(false);
-        MSingleton<UiTopBar>.Instance.SetVisible(true, true, false, false, false);
+        UiTopBar.Instance.SetVisible(true, true, false, false, false);
         base.Show();
 
         InitResultScreen();
@@ -68,7 +68,7 @@ public class UI_Panel_Result : MView<UIGamePlayPanel>
 
     public override void OnHided()
     {
-        MSingleton<UiTopBar>.Instance.SetUiBackground(false);
+        UiTopBar.Instance.SetUiBackground(false);
         resultLabel.text = string.Empty;
         cameraInGame.enabled = true;
         base.OnHided();
@@ -76,11 +76,11 @@ public class UI_Panel_Result : MView<UIGamePlayPanel>
 
     void InitResultScreen()
     {
-        MSingleton<AvatarPreviewController>.Instance.CreatePreview(MSingleton<SkinManager>.Instance.GetCurrentSkin());
+        AvatarPreviewController.Instance.CreatePreview(SkinManager.Instance.GetCurrentSkin());
 
         resultLabel.text = Language.Get("__RESULT");
-        MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.Aplause);
-        _result = MSingleton<Fasade>.Instance.sesionStats.GetSessionResult ();
+        SoundManager.Instance.PlaySingleSfx(Sfx_Single.Aplause);
+        _result = Fasade.Instance.sesionStats.GetSessionResult ();
         sessionScore.text = "0";
         sessionCoins.text = "0";
 
@@ -91,9 +91,9 @@ public class UI_Panel_Result : MView<UIGamePlayPanel>
         GsController.OnSessionDone(_result.sessionCoins.Value + _result.bonusCoins, 
                                     _result.sessionScore, _result.distance, 
                                     _result.time, 
-                                    MSingleton<GameData>.Instance.GetCurrentMultiplayer(), 
+                                    GameData.Instance.GetCurrentMultiplayer(), 
                                     OnResultSubmited);
-        _isNewHighScore = MSingleton<GameData>.Instance.PushNewScoreLocally(_result.sessionScore);
+        _isNewHighScore = GameData.Instance.PushNewScoreLocally(_result.sessionScore);
     }
 
     void OnResultSubmited()
@@ -115,7 +115,7 @@ public class UI_Panel_Result : MView<UIGamePlayPanel>
 
         yield return new WaitForSeconds(0.5f);
 
-        MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.ScoreLoop);
+        SoundManager.Instance.PlaySingleSfx(Sfx_Single.ScoreLoop);
 
         while (elapsedTime < animationTime)
         {
@@ -134,7 +134,7 @@ public class UI_Panel_Result : MView<UIGamePlayPanel>
             bonusCoins.gameObject.SetActive(true);
         }
 
-        MSingleton<SoundManager>.Instance.PauseSingleFx(Sfx_Single.ScoreLoop);
+        SoundManager.Instance.PauseSingleFx(Sfx_Single.ScoreLoop);
 
         sessionScore.text = totalScore.ToString();
         sessionCoins.text = coinsTo.ToString();
@@ -147,16 +147,16 @@ public class UI_Panel_Result : MView<UIGamePlayPanel>
 
     public void OnButtonContinue()
     {
-        MSingleton<AvatarPreviewController>.Instance.DestroyPreview();
-        MSingleton<SoundManager>.Instance.PauseSingleFx(Sfx_Single.ScoreLoop); 
-        MSingleton<Fasade>.Instance.gamePlayManager.LoadMainScreen ();
+        AvatarPreviewController.Instance.DestroyPreview();
+        SoundManager.Instance.PauseSingleFx(Sfx_Single.ScoreLoop); 
+        Fasade.Instance.gamePlayManager.LoadMainScreen ();
     }
 
 
     public void OnButtonJoinCompetition()
     {
-        _dectroyWaitingScreen = MSingleton<PopupManager>.Instance.CreateWaitingPopup("xxx", false);
-        MSingleton<FBProxy>.Instance.LoginToFacebook( OnLoginToFacebookDone );
+        _dectroyWaitingScreen = PopupManager.Instance.CreateWaitingPopup("xxx", false);
+        FBProxy.Instance.LoginToFacebook( OnLoginToFacebookDone );
     }
 
     void OnLoginToFacebookDone(bool succes)
@@ -164,7 +164,7 @@ public class UI_Panel_Result : MView<UIGamePlayPanel>
         if(!succes)
         {
             _dectroyWaitingScreen();
-            MSingleton<PopupManager>.Instance.CreateTooltip (Language.Get ("__ERROR_TOOLTIP"));
+            PopupManager.Instance.CreateTooltip (Language.Get ("__ERROR_TOOLTIP"));
         }else
         {
             GsController.ConnectUserToGSviaFB(OnPlayerConnectedToGSviaFacebook);
@@ -175,13 +175,13 @@ public class UI_Panel_Result : MView<UIGamePlayPanel>
     {
         _dectroyWaitingScreen ();
         GsController.ClaimBonus (BonusCode.FB_LOGIN, null);
-        MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get("__CONNECTED_TOOLTIP"));
-        MSingleton<SoundManager>.Instance.PauseSingleFx(Sfx_Single.ScoreLoop);
-        MSingleton<Fasade>.Instance.gamePlayManager.LoadMainScreen();
+        PopupManager.Instance.CreateTooltip(Language.Get("__CONNECTED_TOOLTIP"));
+        SoundManager.Instance.PauseSingleFx(Sfx_Single.ScoreLoop);
+        Fasade.Instance.gamePlayManager.LoadMainScreen();
     }
 
     public void OnButtonInvite()
     {
-        MSingleton<FBProxy>.Instance.OpenInviteDialog ();
+        FBProxy.Instance.OpenInviteDialog ();
     } 
 }

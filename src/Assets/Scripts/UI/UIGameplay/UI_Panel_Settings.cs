@@ -41,14 +41,14 @@ public class UI_Panel_Settings : MView<UIGamePlayPanel>
 
     public override void Show()
     {
-        MSingleton<UiTopBar>.Instance.SetUiBackground(true);
-        MSingleton<UiTopBar>.Instance.SetVisible(true, true, false, false, false);
+        UiTopBar.Instance.SetUiBackground(true);
+        UiTopBar.Instance.SetVisible(true, true, false, false, false);
         base.Show();
 
-        string loginPrefix = MSingleton<GameData>.Instance.isSocial == true ? "1" : "0";
+        string loginPrefix = GameData.Instance.isSocial == true ? "1" : "0";
         uidLabel.text = loginPrefix + GameData.gsUserID;
 
-        socialLoginBtn.SetActive(!MSingleton<GameData>.Instance.isSocial);
+        socialLoginBtn.SetActive(!GameData.Instance.isSocial);
         quitBtn.SetActive(Application.platform == RuntimePlatform.Android);
         remoteSettingsIDLabel.text = RemoteData.REMOTE_SETTINGS_ID;
     }
@@ -61,7 +61,7 @@ public class UI_Panel_Settings : MView<UIGamePlayPanel>
 
     void RefreshQualityLabel()
     {
-        if(MSingleton<QualityManager>.Instance.curerentQualityProfile == QualityProfile.High)
+        if(QualityManager.Instance.curerentQualityProfile == QualityProfile.High)
         {
             qualityLabel.text = Language.Get("__QUALITY_SETTINGS") + ": " + Language.Get("__HIGH");
             highQuality.interactable = false;
@@ -76,18 +76,18 @@ public class UI_Panel_Settings : MView<UIGamePlayPanel>
 
     public void OnButtonReloadGame()
     {
-        MSingleton<Fasade>.Instance.gamePlayManager.ReloadGame();
+        Fasade.Instance.gamePlayManager.ReloadGame();
     }
 
     public void OnButtonLowQuality()
     {
-        MSingleton<QualityManager>.Instance.SetQuality(QualityProfile.Low);
+        QualityManager.Instance.SetQuality(QualityProfile.Low);
         RefreshQualityLabel();
     }
 
     public void OnButtonHighQuality()
     {
-        MSingleton<QualityManager>.Instance.SetQuality(QualityProfile.High);
+        QualityManager.Instance.SetQuality(QualityProfile.High);
         RefreshQualityLabel();
     }
 
@@ -98,20 +98,20 @@ public class UI_Panel_Settings : MView<UIGamePlayPanel>
 
     public void OnBtnReplyTutorial()
     {
-        MSingleton<TutorialManager>.Instance.ResetTutorial();
+        TutorialManager.Instance.ResetTutorial();
         OnButtonBack();
     }
 
     public void SetLanguage(string code)
     {
         Language.SwitchLanguage(code);
-        MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get("__LANGUAGE_CHANGED"));
+        PopupManager.Instance.CreateTooltip(Language.Get("__LANGUAGE_CHANGED"));
         OnButtonBack();
     }
 
     public override void OnHided()
     {
-        MSingleton<UiTopBar>.Instance.SetUiBackground(false);
+        UiTopBar.Instance.SetUiBackground(false);
         base.OnHided();
     }
 
@@ -140,8 +140,8 @@ public class UI_Panel_Settings : MView<UIGamePlayPanel>
     
     public void FacebookLogIn()
     {
-        _dectroyWaitingScreen = MSingleton<PopupManager>.Instance.CreateWaitingPopup(string.Empty, false);
-        MSingleton<FBProxy>.Instance.LoginToFacebook( OnLoginToFacebookDone );
+        _dectroyWaitingScreen = PopupManager.Instance.CreateWaitingPopup(string.Empty, false);
+        FBProxy.Instance.LoginToFacebook( OnLoginToFacebookDone );
     }
 
     void OnLoginToFacebookDone(bool succes)
@@ -149,7 +149,7 @@ public class UI_Panel_Settings : MView<UIGamePlayPanel>
         if(!succes)
         {
             _dectroyWaitingScreen();
-            MSingleton<PopupManager>.Instance.CreateTooltip (Language.Get ("__ERROR_TOOLTIP"));
+            PopupManager.Instance.CreateTooltip (Language.Get ("__ERROR_TOOLTIP"));
         }else
         {
             GsController.ConnectUserToGSviaFB(OnPlayerConnectedToGSviaFacebook);
@@ -160,7 +160,7 @@ public class UI_Panel_Settings : MView<UIGamePlayPanel>
     {
         _dectroyWaitingScreen ();
         GsController.ClaimBonus (BonusCode.FB_LOGIN, null);
-        MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get("__CONNECTED_TOOLTIP"));
+        PopupManager.Instance.CreateTooltip(Language.Get("__CONNECTED_TOOLTIP"));
         uiManager.SwitchPanel (UIGamePlayPanel.MainMenu);
     }
 }

@@ -27,19 +27,19 @@ public class BuySingleItemPopup : BasePopup{
 	public void Init(ShopInventoryItem item) {
 		_item = item;
 		selectedAmount = 0;
-		cachedCoins = MSingleton<GameData>.Instance.currencies.Coins;
-		cachedTokens = MSingleton<GameData>.Instance.currencies.Tokens;
-		MSingleton<UiTopBar>.Instance.SetVisible(false, false, false, false, false);
+		cachedCoins = GameData.Instance.currencies.Coins;
+		cachedTokens = GameData.Instance.currencies.Tokens;
+		UiTopBar.Instance.SetVisible(false, false, false, false, false);
 
 		if (_item.coinsPrice > 0) {
 			currencyLabel.text = _item.coinsPrice.ToString();
-			currencyIconImage.sprite = MSingleton<GameData>.Instance.GetIcon("_COIN");
+			currencyIconImage.sprite = GameData.Instance.GetIcon("_COIN");
 		} else {
 			currencyLabel.text = _item.tokensPrice.ToString();
-			currencyIconImage.sprite = MSingleton<GameData>.Instance.GetIcon("_TOKEN");
+			currencyIconImage.sprite = GameData.Instance.GetIcon("_TOKEN");
 		}
 
-		itemIcon.sprite = MSingleton<GameData>.Instance.GetIcon(_item.shortCode);
+		itemIcon.sprite = GameData.Instance.GetIcon(_item.shortCode);
 		UpdateAmountLabel();
 	}
 
@@ -76,7 +76,7 @@ public class BuySingleItemPopup : BasePopup{
 
 	public void OnButtonBuy() {
 		if (selectedAmount > 0) {
-			var waitingPopup = MSingleton<PopupManager>.Instance.CreateWaitingPopup("Loading...", false);
+			var waitingPopup = PopupManager.Instance.CreateWaitingPopup("Loading...", false);
 			GsController.PurchaseVirtualGoods(_item.shortCode, selectedAmount, _item.coinsPrice > 0 ? 2 : 1, waitingPopup);
 			OnButtonClose();
 		} else {
@@ -92,6 +92,6 @@ public class BuySingleItemPopup : BasePopup{
 
 	public void OnButtonClose() {
 		HidePopup();
-		MSingleton<UiTopBar>.Instance.SetVisible(true, true, false, false, false);
+		UiTopBar.Instance.SetVisible(true, true, false, false, false);
 	}
 }

@@ -19,11 +19,11 @@ public class DaillyChallengePopup : BasePopup {
 		createdLetters.Clear();
 		nextDailyMissionTimer.text = string.Empty;
 
-		if (MSingleton<DailyChallengeManager>.Instance.isAvailable) {
+		if (DailyChallengeManager.Instance.isAvailable) {
 			dailyMissionEnabledObject.SetActive(true);
 			dailyMissionDisabledObject.SetActive(false);
 
-			var letters = MSingleton<DailyChallengeManager>.Instance.DailyMissionWord.ToCharArray();
+			var letters = DailyChallengeManager.Instance.DailyMissionWord.ToCharArray();
 			foreach (var letter in letters) {
 				var l = Instantiate(letterPrefab, letterContainer);
 				l.GetComponent<UiPausePanel_CollectableLetter>().Init(false, letter.ToString());
@@ -33,8 +33,8 @@ public class DaillyChallengePopup : BasePopup {
 			dailyMissionEnabledObject.SetActive(false);
 			dailyMissionDisabledObject.SetActive(true);
 
-			MSingleton<DailyBonusCounter>.Instance.onDailyBonusTimeUpdated += UpdateDailyBonusCounter;
-			MSingleton<DailyBonusCounter>.Instance.onDailyBonusReady += OnDailyMissionReady;
+			DailyBonusCounter.Instance.onDailyBonusTimeUpdated += UpdateDailyBonusCounter;
+			DailyBonusCounter.Instance.onDailyBonusReady += OnDailyMissionReady;
 		}
 
 		base.Init<T>(initData, popupManager);
@@ -61,7 +61,7 @@ public class DaillyChallengePopup : BasePopup {
 	}
 
 	private void OnDestroy() {
-		MSingleton<DailyBonusCounter>.Instance.onDailyBonusReady -= OnDailyMissionReady;
-		MSingleton<DailyBonusCounter>.Instance.onDailyBonusTimeUpdated -= UpdateDailyBonusCounter;
+		DailyBonusCounter.Instance.onDailyBonusReady -= OnDailyMissionReady;
+		DailyBonusCounter.Instance.onDailyBonusTimeUpdated -= UpdateDailyBonusCounter;
 	}
 }

@@ -18,7 +18,7 @@ public class DailyBonusPopup : BasePopup {
 	public override void Init<T>(T initData, PopupManager popupManager) {
 		base.Init<T>(initData, popupManager);
 
-		_bonusDay = MSingleton<GameData>.Instance.DailyBonusMultipler.Value;
+		_bonusDay = GameData.Instance.DailyBonusMultipler.Value;
 
 		for (int i = 0; i < 6; i++) {
 			dayLabels[i].text = i == 5 ? string.Format(Language.Get("__DAY_X") + "+", i + 1) : string.Format(Language.Get("__DAY_X"), i + 1);
@@ -37,12 +37,12 @@ public class DailyBonusPopup : BasePopup {
 			}
 		}
 
-		buttonLabel.text = MSingleton<GameData>.Instance.hasDailyBonusToClaim ? Language.Get("__CLAIM") : Language.Get("__CLOSE");
+		buttonLabel.text = GameData.Instance.hasDailyBonusToClaim ? Language.Get("__CLAIM") : Language.Get("__CLOSE");
 
-		MSingleton<DailyBonusCounter>.Instance.onDailyBonusTimeUpdated += UpdateDailyBonusCounter;
-		MSingleton<DailyBonusCounter>.Instance.onDailyBonusReady += OnDailyBonusReadyToClaim;
+		DailyBonusCounter.Instance.onDailyBonusTimeUpdated += UpdateDailyBonusCounter;
+		DailyBonusCounter.Instance.onDailyBonusReady += OnDailyBonusReadyToClaim;
 
-		if (MSingleton<DailyBonusCounter>.Instance.hasDailyBonusToClaim) {
+		if (DailyBonusCounter.Instance.hasDailyBonusToClaim) {
 			OnDailyBonusReadyToClaim();
 		}
 	}
@@ -54,20 +54,20 @@ public class DailyBonusPopup : BasePopup {
 	}
 
 	public void OnButtonClose() {
-		if (MSingleton<GameData>.Instance.hasDailyBonusToClaim) {
+		if (GameData.Instance.hasDailyBonusToClaim) {
 			if (_bonusDay >= 6) {
-				MSingleton<AchievementManager>.Instance.UpdateAchievement(AchievementType.Ach_ClaimDailyBonusD6, 1);
-				MSingleton<PopupManager>.Instance.CreatePopup(PopupType.MysteryBox,
+				AchievementManager.Instance.UpdateAchievement(AchievementType.Ach_ClaimDailyBonusD6, 1);
+				PopupManager.Instance.CreatePopup(PopupType.MysteryBox,
 					new MysteryBoxPopupPopupData(null));
 			}
 
-			MSingleton<Fasade>.Instance.fxController.PlayUiComfetti();
-			MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.Aplause);
-			MSingleton<GameData>.Instance.hasDailyBonusToClaim = false;
+			Fasade.Instance.fxController.PlayUiComfetti();
+			SoundManager.Instance.PlaySingleSfx(Sfx_Single.Aplause);
+			GameData.Instance.hasDailyBonusToClaim = false;
 		}
 
-		MSingleton<DailyBonusCounter>.Instance.onDailyBonusTimeUpdated -= UpdateDailyBonusCounter;
-		MSingleton<DailyBonusCounter>.Instance.onDailyBonusReady -= OnDailyBonusReadyToClaim;
+		DailyBonusCounter.Instance.onDailyBonusTimeUpdated -= UpdateDailyBonusCounter;
+		DailyBonusCounter.Instance.onDailyBonusReady -= OnDailyBonusReadyToClaim;
 		
 		HidePopup();
 	}
@@ -81,12 +81,12 @@ public class DailyBonusPopup : BasePopup {
 	}
 
 	private void DailyBonusReadyToClaimResponse() {
-		buttonLabel.text = MSingleton<GameData>.Instance.hasDailyBonusToClaim ? Language.Get("__CLAIM") : Language.Get("__CLOSE");
-		_bonusDay = MSingleton<GameData>.Instance.DailyBonusMultipler.Value;
+		buttonLabel.text = GameData.Instance.hasDailyBonusToClaim ? Language.Get("__CLAIM") : Language.Get("__CLOSE");
+		_bonusDay = GameData.Instance.DailyBonusMultipler.Value;
 	}
 
 	private void OnDestroy() {
-		MSingleton<DailyBonusCounter>.Instance.onDailyBonusTimeUpdated -= UpdateDailyBonusCounter;
-		MSingleton<DailyBonusCounter>.Instance.onDailyBonusReady -= OnDailyBonusReadyToClaim;
+		DailyBonusCounter.Instance.onDailyBonusTimeUpdated -= UpdateDailyBonusCounter;
+		DailyBonusCounter.Instance.onDailyBonusReady -= OnDailyBonusReadyToClaim;
 	}
 }

@@ -33,6 +33,6 @@ public class DailyWordMissionNitification : MSingleton<DailyWordMissionNitificat
 	}
 
 	public void PlaySlideSound() {
-		MSingleton<SoundManager>.Instance.PlayRandomSfx(Sfx_Random.PopupShowHide);
+		SoundManager.Instance.PlayRandomSfx(Sfx_Random.PopupShowHide);
 	}
 }

@@ -27,12 +27,12 @@ public class ErrorPopup : BasePopup {
 	}
 
 	public void OnClick() {
-		if (MSingleton<GameData>.Instance != null) {
-			Destroy(MSingleton<GameData>.Instance.gameObject);
+		if (GameData.Instance != null) {
+			Destroy(GameData.Instance.gameObject);
 		}
 
-		if (MSingleton<SoundManager>.Instance != null) {
-			Destroy(MSingleton<SoundManager>.Instance.gameObject);
+		if (SoundManager.Instance != null) {
+			Destroy(SoundManager.Instance.gameObject);
 		}
 
 		SceneManager.LoadScene(0);

@@ -25,8 +25,8 @@ public class FacebookConnectPopup : BasePopup {
 	}
 
 	public void OnButtonConnect() {
-		_dectroyWaitingScreen = MSingleton<PopupManager>.Instance.CreateWaitingPopup("Loading..", false);
-		MSingleton<FBProxy>.Instance.LoginToFacebook(OnLoginToFacebookDone);
+		_dectroyWaitingScreen = PopupManager.Instance.CreateWaitingPopup("Loading..", false);
+		FBProxy.Instance.LoginToFacebook(OnLoginToFacebookDone);
 	}
 
 	private void OnLoginToFacebookDone(bool succes) {
@@ -34,7 +34,7 @@ public class FacebookConnectPopup : BasePopup {
 			HidePopup();
 			_callback(false);
 			_dectroyWaitingScreen();
-			MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get("__ERROR_TOOLTIP"));
+			PopupManager.Instance.CreateTooltip(Language.Get("__ERROR_TOOLTIP"));
 		} else {
 			GsController.ConnectUserToGSviaFB(OnPlayerConnectedToGSviaFacebook);
 		}
@@ -44,7 +44,7 @@ public class FacebookConnectPopup : BasePopup {
 		HidePopup();
 		_dectroyWaitingScreen();
 		GsController.ClaimBonus(BonusCode.FB_LOGIN);
-		MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get("__CONNECTED_TOOLTIP"));
+		PopupManager.Instance.CreateTooltip(Language.Get("__CONNECTED_TOOLTIP"));
 		_callback(true);
 	}
 }

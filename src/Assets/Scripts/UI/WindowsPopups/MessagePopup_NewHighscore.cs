@@ -10,7 +10,7 @@ public class MessagePopup_NewHighscore : BasePopup {
 	public GameObject closeBtn;
 
 	public override void Init<T>(T initData, PopupManager popupManager) {
-		MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.Aplause);
+		SoundManager.Instance.PlaySingleSfx(Sfx_Single.Aplause);
 		base.Init<T>(initData, popupManager);
 		MessagePopup_NewHighscoreData data = initData as MessagePopup_NewHighscoreData;
 
@@ -20,10 +20,10 @@ public class MessagePopup_NewHighscore : BasePopup {
 
 	public override void OnShowed() {
 		base.OnShowed();
-		MSingleton<Fasade>.Instance.fxController.CreateScreenBloomFx(ScreenBloomType.Long);
+		Fasade.Instance.fxController.CreateScreenBloomFx(ScreenBloomType.Long);
 		mainAnimation.SetActive(true);
 		Invoke("EnableCloseBtn", 2);
-		MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.MysteryBoxPrize);
+		SoundManager.Instance.PlaySingleSfx(Sfx_Single.MysteryBoxPrize);
 	}
 
 	private void EnableCloseBtn() {

@@ -15,7 +15,7 @@ public class MoreGamesPopup : BasePopup {
 
 		MoreGames_Popup_Data data = initData as MoreGames_Popup_Data;
 
-		List<MoreGamesEntry> gamesList = MSingleton<CrossPromotionManager>.Instance.GetListOfAvailableGames(true);
+		List<MoreGamesEntry> gamesList = CrossPromotionManager.Instance.GetListOfAvailableGames(true);
 
 		foreach (var entry in gamesList) {
 			var url = (Application.platform == RuntimePlatform.Android) ? entry.playstoreUrl : entry.iosUrl;

@@ -28,28 +28,28 @@ public class MysteryBoxPopup : BasePopup {
 		MysteryBoxPopupPopupData data = initData as MysteryBoxPopupPopupData;
 		_onDone = data.onDone;
 
-		MSingleton<Fasade>.Instance.fxController.CreateScreenBloomFx(ScreenBloomType.Long);
+		Fasade.Instance.fxController.CreateScreenBloomFx(ScreenBloomType.Long);
 
-		_rewardData = MSingleton<GameData>.Instance.GetRandomReward();
-		icon.sprite = MSingleton<GameData>.Instance.GetIcon(_rewardData.price_code);
+		_rewardData = GameData.Instance.GetRandomReward();
+		icon.sprite = GameData.Instance.GetIcon(_rewardData.price_code);
 		itemName.text = string.Format(Language.Get("__PRIZE" + _rewardData.price_code), _rewardData.amount);
-		MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.MagicDust);
+		SoundManager.Instance.PlaySingleSfx(Sfx_Single.MagicDust);
 
 		giftObject.SetActive(true);
 		tapToOpenText.SetActive(true);
 	}
 
 	public void OnButtonOpenReward() {
-		MSingleton<AchievementManager>.Instance.UpdateAchievement(AchievementType.Ach_OpenMysteryBox, 1);
+		AchievementManager.Instance.UpdateAchievement(AchievementType.Ach_OpenMysteryBox, 1);
 		giftObject.SetActive(false);
 		rewardObject.SetActive(true);
 
-		MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.Tap);
-		MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.Aplause);
-		MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.MysteryBoxPrize);
+		SoundManager.Instance.PlaySingleSfx(Sfx_Single.Tap);
+		SoundManager.Instance.PlaySingleSfx(Sfx_Single.Aplause);
+		SoundManager.Instance.PlaySingleSfx(Sfx_Single.MysteryBoxPrize);
 
 		comfettiFx.Play();
-		MSingleton<Fasade>.Instance.fxController.CreateScreenBloomFx(ScreenBloomType.Long);
+		Fasade.Instance.fxController.CreateScreenBloomFx(ScreenBloomType.Long);
 		Invoke("AllowToClosePopup", 1);
 	}
 
@@ -67,19 +67,19 @@ public class MysteryBoxPopup : BasePopup {
 			return;
 		}
 
-		if (MSingleton<AdsManager>.Instance.HasRewardedVideo(true)) {
+		if (AdsManager.Instance.HasRewardedVideo(true)) {
 			if (_currentWaitingScreen != null) {
 				_currentWaitingScreen();
 				_currentWaitingScreen = null;
 			}
-			_currentWaitingScreen = MSingleton<PopupManager>.Instance.CreateWaitingPopup("Loading...", false);
-			MSingleton<AdsManager>.Instance.ShowRewardedVideo(completed => {
-				MSingleton<PopupManager>.Instance.CreateTooltip(completed ? Language.Get("__REWARD_DOUBLED") : Language.Get("__TRY_LATER_TOOLTIP"));
+			_currentWaitingScreen = PopupManager.Instance.CreateWaitingPopup("Loading...", false);
+			AdsManager.Instance.ShowRewardedVideo(completed => {
+				PopupManager.Instance.CreateTooltip(completed ? Language.Get("__REWARD_DOUBLED") : Language.Get("__TRY_LATER_TOOLTIP"));
 				ConsumeReward(completed ? 1 : 0);
 				HidePopup(_onDone);
 			});
 		} else {
-			MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get("__TRY_LATER_TOOLTIP"));
+			PopupManager.Instance.CreateTooltip(Language.Get("__TRY_LATER_TOOLTIP"));
 			ConsumeReward(0);
 			HidePopup(_onDone);
 		}
@@ -95,7 +95,7 @@ public class MysteryBoxPopup : BasePopup {
 
 	private void ConsumeReward(int doubled) {
 		if (doubled == 1) {
-			MSingleton<MissionManager>.Instance.UpdateMission(MissionType.DoubleBoxReward, 1);
+			MissionManager.Instance.UpdateMission(MissionType.DoubleBoxReward, 1);
 		}
 
 		if (_rewardData.price_code == "_TOKEN") {
@@ -103,14 +103,14 @@ public class MysteryBoxPopup : BasePopup {
 			if (doubled == 1) {
 				amount *= 2;
 			}
-			MSingleton<MissionManager>.Instance.UpdateMission(MissionType.FindDiamondInMysteryBox, amount);
+			MissionManager.Instance.UpdateMission(MissionType.FindDiamondInMysteryBox, amount);
 		}
 
 		GsController.ConsumeMysteryBoxReward(_rewardData, doubled);
 	}
 
 	private void AllowToClosePopup() {
-		doubleRewardBtn.SetActive(MSingleton<AdsManager>.Instance.HasRewardedVideo(true));
+		doubleRewardBtn.SetActive(AdsManager.Instance.HasRewardedVideo(true));
 		closeBtn.SetActive(true);
 		_allowToClose = true;
 	}

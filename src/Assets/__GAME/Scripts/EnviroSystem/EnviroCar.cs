@@ -12,7 +12,7 @@ public class EnviroCar : BaseInteractiveObject {
         }
 
     private void PlayCarHorn() {
-        MSingleton<SoundManager>.Instance.PlaySfxSeqence(Sfx_Sequence.carHorn);
+        SoundManager.Instance.PlaySfxSeqence(Sfx_Sequence.carHorn);
     }
     
     public override void Deactivate() {
@@ -24,14 +24,14 @@ public class EnviroCar : BaseInteractiveObject {
     }
 
     public override void Destroy() {
-        MSingleton<Fasade>.Instance.fxController.CreateOnDestroyFx(transform.position); 
+        Fasade.Instance.fxController.CreateOnDestroyFx(transform.position); 
         Deactivate();
     }
 
     private void OnTriggerEnter(Collider other) {
         if (other.tag == "Obstacle") {
-            MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.SmallExplosion); 
-            MSingleton<Fasade>.Instance.fxController.ShakeCamera(ShakeType.GetHit); 
+            SoundManager.Instance.PlaySingleSfx(Sfx_Single.SmallExplosion); 
+            Fasade.Instance.fxController.ShakeCamera(ShakeType.GetHit); 
             other.GetComponent<Obstacle>().Destroy();
         }
     }
