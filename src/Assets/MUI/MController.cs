@@ -2,9 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
 
 namespace MUI
 {
@@ -59,8 +56,7 @@ namespace MUI
         
         private MView<T> GetPanel(T panelType)
 		{
-            MView<T> panel = panels.SingleOrDefault(o => EqualityComparer<T>.Default.Equals(o.Type, panelType));
-            return panel;
+            return panels.SingleOrDefault(o => EqualityComparer<T>.Default.Equals(o.Type, panelType));
 		}
         
 		public override MBaseView HideCurrentPanel()

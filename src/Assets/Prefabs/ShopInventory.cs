@@ -18,10 +18,9 @@ public class ShopInventory
 		}
 	}
 
-	public ShopInventoryItem GetItemDetails(string shotrCode)
+	public ShopInventoryItem GetItemDetails(string shortCode)
 	{
-		ShopInventoryItem itemDetails = items.SingleOrDefault(o => o.shortCode == shotrCode);
-		return itemDetails;
+		return items.SingleOrDefault(o => o.shortCode == shortCode);
 	}
 
 	public bool IsInShopInventory(string shortCode)

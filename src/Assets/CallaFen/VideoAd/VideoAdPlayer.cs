@@ -71,11 +71,11 @@ namespace CallaFen
                 return;
             }
 
-            string localVidexUri = VideoAddManager.Instance.GetCurrentVideoLocalUri();
+            string localVideoUri = VideoAddManager.Instance.GetCurrentVideoLocalUri();
             
-            if (!string.IsNullOrEmpty(localVidexUri))
+            if (!string.IsNullOrEmpty(localVideoUri))
             {
-                PrepareVideo(localVidexUri);
+                PrepareVideo(localVideoUri);
             }
             else
             {

@@ -88,7 +88,7 @@ public class ShieldController : MSingleton<ShieldController>
     private IEnumerator CooldownTimer(float time)
     {
         isInCooldown = true;
-        yield return new WaitForSeconds((float)RemoteData.SHIELD_COOLDOWN);
+        yield return new WaitForSeconds(RemoteData.SHIELD_COOLDOWN);
         isInCooldown = false;
         btnShield.SetActive(true);
     }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace PribeNex
@@ -21,7 +20,7 @@ namespace PribeNex
             if (button == null)
                 Debug.LogError("UI_Button_Feedback - there is no Button");        
             else
-                button.onClick.AddListener(new UnityAction(OnClick));
+                button.onClick.AddListener(OnClick);
     	}
 
         void OnClick()

@@ -113,13 +113,12 @@ public class PlayerController : MonoBehaviour
         switch (o.Type)
         {
             case InteractiveObjectType.Obstacle:
-                Obstacle obs = o as Obstacle;
                 if (_isImmortal)
                 {
                     SoundManager.Instance.PlaySingleSfx(Sfx_Single.Explosion);
                     PribeNex.HapticManager.Impact(PribeNex.ImpactFeedback.Medium);
 
-                    obs.Destroy();
+                    o.Destroy();
                 }
                 else if (ShieldController.Instance.isActivated)
                 {

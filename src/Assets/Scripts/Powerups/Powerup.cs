@@ -108,7 +108,6 @@ public class Powerup : BaseInteractiveObject, IInteractiveObject
 
     static bool IsPowerupAlreadySpawned(PowerupType powerupType)
     {
-        var powerups = _spawnedPowerups.Count(o => o.powerupType == powerupType);
-        return powerups > 0;
+        return _spawnedPowerups.Count(o => o.powerupType == powerupType) > 0;
     }
 }

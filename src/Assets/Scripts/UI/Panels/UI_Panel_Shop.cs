@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using PribeNex;
 using MUI;
@@ -50,10 +49,10 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 	// callbacks ------------------------------------------------------------------
 	public override void Show()
 	{
-		UiTopBar.Instance. SetUiBackground(true);
+		UiTopBar.Instance.SetUiBackground(true);
 		GlobalMessenger.OnPlayerInventoryChanged += OnInventoryChanged ;
 		MissionManager.Instance.onMissionSetUpdated += RebuildSkipMissionItems;
-		UiTopBar.Instance. SetVisible(true, true, false, false, false);
+		UiTopBar.Instance.SetVisible(true, true, false, false, false);
 		base.Show();
 		RebuildFreeCategory();
 		RebuildSkipMissionItems();
@@ -170,9 +169,7 @@ public class UI_Panel_Shop : MView<UIGamePlayPanel>
 	{
 		PopupManager.Instance.CreatePopup<FacebookConnectPopupData>(
 			PopupType.FacebookConnect,
-			new FacebookConnectPopupData(
-				new Action<bool>(this.OnConnectedToFacebookInGame)
-			)
+			new FacebookConnectPopupData(this.OnConnectedToFacebookInGame)
 		);
 	}
 

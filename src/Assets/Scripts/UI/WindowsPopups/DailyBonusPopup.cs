@@ -1,5 +1,4 @@
 using System;
-using Stopwatch = System.Diagnostics.Stopwatch;
 using UnityEngine;
 using UnityEngine.UI;
 

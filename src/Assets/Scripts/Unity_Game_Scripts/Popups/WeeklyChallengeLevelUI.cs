@@ -11,16 +11,16 @@ public class WeeklyChallengeLevelUI : MonoBehaviour {
 	
 	public void Init(int lvl, string rewardText, string goalText, Sprite icon, bool isCurrent = false){
 		levelLabel.text = string.Format(Language.Get("__LEVEL_X"), lvl);
-		int wh = -1;
+		int secondWordStart = -1;
 		string result = rewardText;
 		for(int i = 0 ; i< rewardText.Length; i ++){
 			if(rewardText[i] == ' '){
-				wh = i+1;
+				secondWordStart = i+1;
 				break;
 			}
 		}
-		if(wh != -1){
-			result = rewardText.Substring(0, wh -1)+System.Environment.NewLine+rewardText.Substring(wh);
+		if(secondWordStart != -1){
+			result = rewardText.Substring(0, secondWordStart -1)+System.Environment.NewLine+rewardText.Substring(secondWordStart);
 		}
 		rewardLabel.text = result;
 		goalLabel.text = goalText;
