@@ -11,7 +11,7 @@ public class AvatarPreviewController : MSingleton<AvatarPreviewController>
     public void CreatePreview(string skinID)
     {
         // choosed skin data static
-        SkinData choosedSkinDataStatic = MSingleton<SkinManager>.Instance.skinRawData.implementedSkins.SingleOrDefault(o => o.skinID == skinID);
+        SkinData choosedSkinDataStatic = SkinManager.Instance.skinRawData.implementedSkins.SingleOrDefault(o => o.skinID == skinID);
         // if skin exist
         if (choosedSkinDataStatic != null)
         {

@@ -36,7 +36,7 @@ public class SubPanelTournament : MonoBehaviour
     {
         loadingIndicator.SetActive(true);
         scroll.verticalNormalizedPosition = 0;
-        MSingleton<TournamentController>.Instance.onTournamentTimerUpdated += UpdateTournamentTimer;
+        TournamentController.Instance.onTournamentTimerUpdated += UpdateTournamentTimer;
         tournamentTimer.text = string.Empty;
         GsController.GetTournamentData(OnTournamentDataDownloaded);
     }
@@ -45,7 +45,7 @@ public class SubPanelTournament : MonoBehaviour
     {
         btnResult.SetActive(false);
         timer.SetActive(false);
-        MSingleton<TournamentController>.Instance.onTournamentTimerUpdated -= UpdateTournamentTimer;
+        TournamentController.Instance.onTournamentTimerUpdated -= UpdateTournamentTimer;
         tournamentTimer.text = string.Empty;
         noTournamnet.SetActive(false);
         currentTournamentObject.SetActive(false);
@@ -80,7 +80,7 @@ public class SubPanelTournament : MonoBehaviour
         if (!timer.activeSelf)
         {
             timer.SetActive(true);
-            MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.Swipe);
+            SoundManager.Instance.PlaySingleSfx(Sfx_Single.Swipe);
         }
     }
 
@@ -138,7 +138,7 @@ public class SubPanelTournament : MonoBehaviour
         }
         else
         {
-            MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get("__ERROR_TOOLTIP"));
+            PopupManager.Instance.CreateTooltip(Language.Get("__ERROR_TOOLTIP"));
             noTournamnet.SetActive(true);
             currentTournamentObject.SetActive(false);
         }
@@ -179,11 +179,11 @@ public class SubPanelTournament : MonoBehaviour
 
     public void OnBtnCheskRewards()
     {
-        MSingleton<PopupManager>.Instance.CreatePopup<TournamentPrizesPopupData>(PopupType.TournamentPrizes, new TournamentPrizesPopupData());
+        PopupManager.Instance.CreatePopup<TournamentPrizesPopupData>(PopupType.TournamentPrizes, new TournamentPrizesPopupData());
     }
 
     public void OnBtnCheckResults()
     {
-        MSingleton<PopupManager>.Instance.CreatePopup<TournamentResultPopupData>(PopupType.TournamentResult, _previousData);
+        PopupManager.Instance.CreatePopup<TournamentResultPopupData>(PopupType.TournamentResult, _previousData);
     }
 }

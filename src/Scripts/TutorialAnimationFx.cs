@@ -5,6 +5,6 @@ public class TutorialAnimationFx : MonoBehaviour
 {
     public void OnTapGlass()
     {
-        MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.TapGlass);
+        SoundManager.Instance.PlaySingleSfx(Sfx_Single.TapGlass);
     }
 }

@@ -37,7 +37,7 @@ public class UI_AchievementEntry : MonoBehaviour
         btnClaim.SetActive(false);
         if (_achievementData == null)
         {
-            _achievementData = MSingleton<AchievementManager>.Instance.data.availableAchievements.SingleOrDefault(o => o.id == type);
+            _achievementData = AchievementManager.Instance.data.availableAchievements.SingleOrDefault(o => o.id == type);
             if (_achievementData == null)
             {
                 gameObject.SetActive(false);
@@ -48,7 +48,7 @@ public class UI_AchievementEntry : MonoBehaviour
         int lvl = 0;
 
         int value = 0;
-        AchievementStatus achievementStatus = MSingleton<AchievementManager>.Instance.currentAchievements.userAchievementData.SingleOrDefault(o => o.id == (int)type);
+        AchievementStatus achievementStatus = AchievementManager.Instance.currentAchievements.userAchievementData.SingleOrDefault(o => o.id == (int)type);
         if (achievementStatus != null)
         {
             lvl = achievementStatus.lvl;
@@ -94,7 +94,7 @@ public class UI_AchievementEntry : MonoBehaviour
     public void OnButtonClaim()
     {
         btnClaim.SetActive(false);
-        MSingleton<AchievementManager>.Instance.ClaimAchievement(type, OnClaimed);
+        AchievementManager.Instance.ClaimAchievement(type, OnClaimed);
     }
 
 

@@ -11,7 +11,7 @@ public class UI_MissionItem : MonoBehaviour
 
     public void Init(Mission missionData, int currentAmount)
     {
-        descriptionLabel.text = Language.Get("__" + missionData.type) + MSingleton<MissionManager>.Instance.GetMissionPostfix(missionData.perGame);
+        descriptionLabel.text = Language.Get("__" + missionData.type) + MissionManager.Instance.GetMissionPostfix(missionData.perGame);
 
 
         if (missionData.amount == currentAmount)

@@ -14,8 +14,8 @@ public class UI_Subpanel_Missions : MonoBehaviour
 
     void OnEnable()
     {
-        MissionSet set = MSingleton<MissionManager>.Instance.GetCurrentMissionSet();
-        MissionStatus status = MSingleton<MissionManager>.Instance.GetCurrentMissionStatus();
+        MissionSet set = MissionManager.Instance.GetCurrentMissionSet();
+        MissionStatus status = MissionManager.Instance.GetCurrentMissionStatus();
 
         bool hasMissions = set != null && status != null;
 
@@ -41,8 +41,8 @@ public class UI_Subpanel_Missions : MonoBehaviour
 
             precentLabel.text = programs + "%";
 
-            currentMiltipler.text = ("x" + (MSingleton<GameData>.Instance.MissionMultiplayer.Value + 1));
-            nextMiltipler.text = "x" + (MSingleton<GameData>.Instance.MissionMultiplayer.Value + 2);
+            currentMiltipler.text = ("x" + (GameData.Instance.MissionMultiplayer.Value + 1));
+            nextMiltipler.text = "x" + (GameData.Instance.MissionMultiplayer.Value + 2);
         }
     }
 }

@@ -86,13 +86,13 @@ public class AchievementManager : MSingleton<AchievementManager>
 
         if (status.value >= achievement.goals[status.lvl])
         {
-            if (MSingleton<Fasade>.Instance && MSingleton<Fasade>.Instance.fxController)
-                MSingleton<Fasade>.Instance.fxController.PlayUiComfetti();
+            if (Fasade.Instance && Fasade.Instance.fxController)
+                Fasade.Instance.fxController.PlayUiComfetti();
 
             AnalyticsManager.Event_OnAchievementUnlocked(type.ToString() + status.lvl);
 
             int reward = ConstData.ACHIEVEMENT_REWARDS[status.lvl];
-            MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.TutorialStepDone);
+            SoundManager.Instance.PlaySingleSfx(Sfx_Single.TutorialStepDone);
             status.lvl++;
             SaveCurrentAchievementStatus();
 
@@ -105,6 +105,6 @@ public class AchievementManager : MSingleton<AchievementManager>
 
     void OnRewardClaimed()
     {
-        MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get("__ACHIEVEMENT_UNLOCKED"));
+        PopupManager.Instance.CreateTooltip(Language.Get("__ACHIEVEMENT_UNLOCKED"));
     }
 }

@@ -195,7 +195,7 @@ public class GameData : MSingleton<GameData>
             return;
         }
 
-        MSingleton<FBProxy>.Instance.GetUserProfilePicture(fbID, (id, picture) =>
+        FBProxy.Instance.GetUserProfilePicture(fbID, (id, picture) =>
         {
             if (!_profilePictures.Any(o => o.fbID == id))
             {

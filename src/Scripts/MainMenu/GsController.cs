@@ -29,7 +29,7 @@ public static class GsController
                 return;
             }
 
-            GameData gameData = MSingleton<GameData>.Instance;
+            GameData gameData = GameData.Instance;
             Answer data = Read(response);
             GameData.gsUserID = response.UserId;
             ApplyBalance(data.balance);
@@ -42,20 +42,20 @@ public static class GsController
             gameData.bestScore = data.bestScore;
             gameData.mysteryBoxRewards = data.mysteryBoxRewards;
 
-            MSingleton<AchievementManager>.Instance.SetAchievementData(data.achievements);
+            AchievementManager.Instance.SetAchievementData(data.achievements);
             ApplyDailyBonus(data.dailyBonus);
-            MSingleton<DailyChallengeManager>.Instance.SetDailyMissionWord(data.dailyWord ?? string.Empty);
-            MSingleton<WeeklyChallengeManager>.Instance.SetCurrentChallengeData(data.weeklyChallenge);
+            DailyChallengeManager.Instance.SetDailyMissionWord(data.dailyWord ?? string.Empty);
+            WeeklyChallengeManager.Instance.SetCurrentChallengeData(data.weeklyChallenge);
             GetTournamentData(null);
 
             if (!data.gameConfig.supportedVersions.Contains(Application.version))
             {
                 string storeUrl = Application.platform == RuntimePlatform.Android ? ConstData.PLAYSTORE_URL : ConstData.APPSTORE_URL;
-                MSingleton<PopupManager>.Instance.CreatePopup(PopupType.Update, new UpdatePopupData(storeUrl));
+                PopupManager.Instance.CreatePopup(PopupType.Update, new UpdatePopupData(storeUrl));
             }
             if (string.IsNullOrEmpty(response.DisplayName))
             {
-                MSingleton<PopupManager>.Instance.CreatePopup(PopupType.SetName, new SetNamePopupData(name => SetPlayerName(name)));
+                PopupManager.Instance.CreatePopup(PopupType.SetName, new SetNamePopupData(name => SetPlayerName(name)));
             }
             onDone(true);
         });
@@ -73,7 +73,7 @@ public static class GsController
             if (Failed(response))
                 return;
 
-            MSingleton<GameData>.Instance.isSocial = true;
+            GameData.Instance.isSocial = true;
             onDone?.Invoke();
         });
     }
@@ -91,18 +91,18 @@ public static class GsController
         var request = Event("BUY_ITEM").SetEventAttribute("shortCode", shortCode).SetEventAttribute("amount", amount).SetEventAttribute("currencyType", currencyType);
         Send(request, answer =>
         {
-            GameData gameData = MSingleton<GameData>.Instance;
+            GameData gameData = GameData.Instance;
             PruchaseItemResponse purchase = answer.purchase;
             int tokens = gameData.currencies.Tokens - (purchase.currencyType == "_TOKEN" ? purchase.currencyConsumed : 0);
             int coins = gameData.currencies.Coins - (purchase.currencyType == "_COIN" ? purchase.currencyConsumed : 0);
             gameData.currencies.SetBaseCurrencies(tokens, coins);
             gameData.playerInventory.AddPurchasedItems(purchase.boughtItems);
             closeWaitingPopup?.Invoke();
-            MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get("__ITEM_PURCHASED"));
+            PopupManager.Instance.CreateTooltip(Language.Get("__ITEM_PURCHASED"));
         }, () =>
         {
             closeWaitingPopup?.Invoke();
-            MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get(currencyType == 1 ? "__NO_MONEY_GEM" : "__NO_MONEY_COINS"));
+            PopupManager.Instance.CreateTooltip(Language.Get(currencyType == 1 ? "__NO_MONEY_GEM" : "__NO_MONEY_COINS"));
         });
     }
 
@@ -158,7 +158,7 @@ public static class GsController
         Send(Event("ADD_ADDITIONAL_CURRENCY").SetEventAttribute("shortCode", shortCode).SetEventAttribute("amount", amount), answer =>
         {
             ApplyBalance(answer.balance);
-            onDone?.Invoke(shortCode, MSingleton<GameData>.Instance.currencies.GetAdditionalCurrency(shortCode));
+            onDone?.Invoke(shortCode, GameData.Instance.currencies.GetAdditionalCurrency(shortCode));
         });
     }
 
@@ -214,7 +214,7 @@ public static class GsController
     {
         Send(Event("WEEKLY_CHALLENGE_NEW").SetEventAttribute("weekID", weekID), answer =>
         {
-            MSingleton<WeeklyChallengeManager>.Instance.SetCurrentChallengeData(answer.weeklyChallenge);
+            WeeklyChallengeManager.Instance.SetCurrentChallengeData(answer.weeklyChallenge);
             onDone?.Invoke(true);
         }, () => onDone?.Invoke(false));
     }
@@ -246,7 +246,7 @@ public static class GsController
     {
         if (message.NewRank < message.OldRank)
         {
-            MSingleton<PopupManager>.Instance.CreatePopup(PopupType.NewHighscore,
+            PopupManager.Instance.CreatePopup(PopupType.NewHighscore,
                 new MessagePopup_NewHighscoreData(message.NewRank, message.OldRank - message.NewRank));
         }
     }
@@ -316,7 +316,7 @@ public static class GsController
 
     static void ApplyBalance(BalanceAnswer balance)
     {
-        GameData gameData = MSingleton<GameData>.Instance;
+        GameData gameData = GameData.Instance;
         gameData.currencies.SetAdditionalCurrencies(balance.additional);
         gameData.currencies.SetBaseCurrencies(balance.tokens, balance.coins);
         gameData.playerInventory.SetItems(balance.inventory);
@@ -324,14 +324,14 @@ public static class GsController
 
     static void ApplyClaimedBonuses(List<string> claimedBonuses)
     {
-        MSingleton<GameData>.Instance.hasClaimedVideoGemBonus = claimedBonuses.Contains(BonusCode.VIDEO_GEM.ToString());
-        MSingleton<GameData>.Instance.hasClaimedFbLikeBonus = claimedBonuses.Contains(BonusCode.FB_LIKE.ToString());
+        GameData.Instance.hasClaimedVideoGemBonus = claimedBonuses.Contains(BonusCode.VIDEO_GEM.ToString());
+        GameData.Instance.hasClaimedFbLikeBonus = claimedBonuses.Contains(BonusCode.FB_LIKE.ToString());
     }
 
     static void ApplyDailyBonus(DailyBonusAnswer dailyBonus)
     {
-        MSingleton<GameData>.Instance.SetDailyBonus(dailyBonus.day, dailyBonus.pending, dailyBonus.claimedDay);
-        MSingleton<DailyBonusCounter>.Instance.UpdateDailyBonusCounter(TimeSpan.FromSeconds(dailyBonus.secondsToNext));
+        GameData.Instance.SetDailyBonus(dailyBonus.day, dailyBonus.pending, dailyBonus.claimedDay);
+        DailyBonusCounter.Instance.UpdateDailyBonusCounter(TimeSpan.FromSeconds(dailyBonus.secondsToNext));
         GlobalMessenger.OnScoreMultiplayersChanged?.Invoke();
     }
 

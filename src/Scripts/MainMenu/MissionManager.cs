@@ -145,7 +145,7 @@ public class MissionManager : MSingleton<MissionManager>
 
     private void SetMissionMultiplayer()
     {
-        MSingleton<GameData>.Instance.MissionMultiplayer.Value = missionStatus.currentSet;
+        GameData.Instance.MissionMultiplayer.Value = missionStatus.currentSet;
     }
 
     private void SaveMissionStatus()

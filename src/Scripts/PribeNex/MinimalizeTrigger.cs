@@ -24,7 +24,7 @@ public class MinimalizeTrigger : MonoBehaviour
             _isPaused = false;
             if ((System.DateTime.Now - _pauseTime).TotalMinutes > 30)
             {
-                MSingleton<Fasade>.Instance.gamePlayManager.ReloadGame();
+                Fasade.Instance.gamePlayManager.ReloadGame();
             }
         }
     }

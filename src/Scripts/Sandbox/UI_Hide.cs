@@ -14,7 +14,7 @@ public class UI_Hide : MonoBehaviour
 
         if (GUI.Button(new Rect(Screen.width - 50, 0, 50, 20), string.Empty))
         {
-            MSingleton<Fasade>.Instance.gamePlayManager.StartGame();
+            Fasade.Instance.gamePlayManager.StartGame();
         }
     }
 }

@@ -90,8 +90,8 @@ public class Balancer : MSingleton<Balancer>
         {
             menu.OnButtonPlay();
             yield return new WaitForSeconds(simulationTimeSec);
-            var result = MSingleton<Fasade>.Instance.sesionStats.GetSessionResult();
-            _simulationResults.Add(new BalancerResult(data.time, simulatedScoreMultiplier, result , MSingleton<Fasade>.Instance.powerupManager.CollectedPowerups));
+            var result = Fasade.Instance.sesionStats.GetSessionResult();
+            _simulationResults.Add(new BalancerResult(data.time, simulatedScoreMultiplier, result , Fasade.Instance.powerupManager.CollectedPowerups));
             playerController.BalancerKillRemotely();
 
             //Wait to feel like oparations

@@ -25,7 +25,7 @@ public class BalancerCollider : MonoBehaviour {
                 case InteractiveObjectType.TutorialTrigger:
                     break;
                 case InteractiveObjectType.EnviroObject:
-                    MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.Explosion);
+                    SoundManager.Instance.PlaySingleSfx(Sfx_Single.Explosion);
                     o.Destroy();
                     break;
             }

@@ -77,14 +77,14 @@ public class SkinManager : MSingleton<SkinManager>
         availableUniqueSkins.Clear();
         foreach (var s in availableForPurchase)
         {
-            var item = MSingleton<GameData>.Instance.shopInventoy.GetItemDetails(s);
+            var item = GameData.Instance.shopInventoy.GetItemDetails(s);
             if (item.extraCurrencyPrice > 0 && !string.IsNullOrEmpty(item.extraCurrencyShortCode) && ConstData.ADDITIONAL_CURRENCIES.Contains(item.extraCurrencyShortCode))
             {
                 UniqueSkin uSkin = new UniqueSkin() {
                     itemShortCode = item.shortCode,
                     currencyShortcode = item.extraCurrencyShortCode,
                     amountToCollect = item.extraCurrencyPrice,
-                    amountCollected = MSingleton<GameData>.Instance.currencies.GetAdditionalCurrency(item.extraCurrencyShortCode),
+                    amountCollected = GameData.Instance.currencies.GetAdditionalCurrency(item.extraCurrencyShortCode),
                     
                 };
                 _availableUniqueItems.Add(uSkin);
@@ -124,13 +124,13 @@ public class SkinManager : MSingleton<SkinManager>
             item.amountCollected = currentItemAmount;
             //Show currency added
             string label = string.Format("{0}/{1}",item.amountCollected, item.amountToCollect);
-            MSingleton<UI_CollectedItemVfx>.Instance.Show(MSingleton<GameData>.Instance.GetIcon(item.currencyShortcode), label);
+            UI_CollectedItemVfx.Instance.Show(GameData.Instance.GetIcon(item.currencyShortcode), label);
             //Check is available to unlock
             if(item.amountCollected >= item.amountToCollect)
             {
                 _performSkinUnlockCheck = true;
                 _availableUniqueItems.Remove(item);
-                MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get("__NEW_SKIN_D"));
+                PopupManager.Instance.CreateTooltip(Language.Get("__NEW_SKIN_D"));
             }
         }
     }
@@ -142,7 +142,7 @@ public class SkinManager : MSingleton<SkinManager>
         {
             return false;
         }
-        GameData gameData = MSingleton<GameData>.Instance;
+        GameData gameData = GameData.Instance;
         _performSkinUnlockCheck = false;
         foreach (var s in availableUniqueSkins)
         {
@@ -159,7 +159,7 @@ public class SkinManager : MSingleton<SkinManager>
                     //Item is fullfiled
 
                     GsController.UnlockUniqueCharacter(item.shortCode, 1, item.extraCurrencyShortCode,OnUniqueSkinUnlocked);
-                    MSingleton<PopupManager>.Instance.CreatePopup<NewSkinPopupData>(PopupType.NewSkin, new NewSkinPopupData(item.shortCode));
+                    PopupManager.Instance.CreatePopup<NewSkinPopupData>(PopupType.NewSkin, new NewSkinPopupData(item.shortCode));
                     //Unlocked just One
                     return true;
                 }
@@ -177,7 +177,7 @@ public class SkinManager : MSingleton<SkinManager>
 
     void CheckLegacyInventory(string legacySkinID)
     {
-        if (MSingleton<GameData>.Instance.playerInventory.GetItemAmount(legacySkinID) > 0)
+        if (GameData.Instance.playerInventory.GetItemAmount(legacySkinID) > 0)
         {
             //we got that skin, check implemented skins
             SkinData data = skinRawData.legacySkins.SingleOrDefault(o => o.skinID == legacySkinID + "_B");
@@ -218,12 +218,12 @@ public class SkinManager : MSingleton<SkinManager>
             }
             else
             {
-                if (MSingleton<GameData>.Instance.playerInventory.GetItemAmount(data.skinID) > 0)
+                if (GameData.Instance.playerInventory.GetItemAmount(data.skinID) > 0)
                 {
                     ownedCharacters.Add(data.skinID);
                     continue;
                 }
-                else if (MSingleton<GameData>.Instance.shopInventoy.GetItemDetails(data.skinID) != null)
+                else if (GameData.Instance.shopInventoy.GetItemDetails(data.skinID) != null)
                 {
                     availableForPurchase.Add(data.skinID);
                     continue;
@@ -232,7 +232,7 @@ public class SkinManager : MSingleton<SkinManager>
         }
 
         ownedCharacters.AddRange(ownedLegacyCharacters);
-        MSingleton<AchievementManager>.Instance.UpdateAchievement(AchievementType.Ach_UnlockSkins, ownedCharacters.Count, true);
+        AchievementManager.Instance.UpdateAchievement(AchievementType.Ach_UnlockSkins, ownedCharacters.Count, true);
         skinContainer.skinID = PlayerPrefs.GetString(skinContainer.containerID, "_BUDDY_01");
         GenerateSkin();
     }

@@ -115,8 +115,8 @@ public class WeeklyChallengeManager : MSingleton<WeeklyChallengeManager>
         if (challengeDone)
         {
             AnalyticsManager.Event_OnWeeklyQuestDone(currentChallengeStatus.currentLevel);
-            MSingleton<Fasade>.Instance.fxController.PlayUiComfetti();
-            MSingleton<PopupManager>.Instance.CreateTooltip(Language.Get("__WEEKLY_QUEST_DONE"));
+            Fasade.Instance.fxController.PlayUiComfetti();
+            PopupManager.Instance.CreateTooltip(Language.Get("__WEEKLY_QUEST_DONE"));
             //Assign Reward
             //Try to add direct currencies
             string prizeShortCode = string.Empty;
@@ -147,16 +147,16 @@ public class WeeklyChallengeManager : MSingleton<WeeklyChallengeManager>
                 listOfItems.Add(new PlayerItem(prizeShortCode, prizeAmount));
             }
             string info = string.Format(Language.Get("__PRIZE" +prizeShortCode), prizeAmount);
-            MSingleton<PopupManager>.Instance.CreateTooltip(info);
+            PopupManager.Instance.CreateTooltip(info);
             
             //AND RESET CURRENCIES AND ITEMS
             //PlayerInventory and currency
             int coins = data.GetInt("currentCoins").GetValueOrDefault(0);
             int tokens = data.GetInt("currentTokens").GetValueOrDefault(0);
-            MSingleton<GameData>.Instance.currencies.SetBaseCurrencies(tokens,coins);
+            GameData.Instance.currencies.SetBaseCurrencies(tokens,coins);
             if(listOfItems.Count > 0)
             {
-                MSingleton<GameData>.Instance.playerInventory.AddPurchasedItems(listOfItems);
+                GameData.Instance.playerInventory.AddPurchasedItems(listOfItems);
             }
             onWeeklyChallengeDone?.Invoke(prizeShortCode, prizeAmount);
         }

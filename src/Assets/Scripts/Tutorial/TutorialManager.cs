@@ -37,7 +37,7 @@ public class TutorialManager : MSingleton<TutorialManager>
         tutorialLabel.text = string.Empty;
 
         uiAnimation.gameObject.SetActive(true);
-        MSingleton<Fasade>.Instance.progressionManager.PauseProgression();
+        Fasade.Instance.progressionManager.PauseProgression();
         tutorialInitialized = true;
     }
 
@@ -45,7 +45,7 @@ public class TutorialManager : MSingleton<TutorialManager>
     {
         PlayerPrefs.SetInt("IS_IN_TUTORIAL_2",0);
         uiAnimation.gameObject.SetActive(false);
-        MSingleton<Fasade>.Instance.progressionManager.PlayProgression();
+        Fasade.Instance.progressionManager.PlayProgression();
         IS_IN_TUTORIAL = false;
         GlobalMessenger.OnTutorialDone.Invoke();
     }
@@ -66,8 +66,8 @@ public class TutorialManager : MSingleton<TutorialManager>
                 statemovement.currentLock.Add(InputLock.LockUp);
                 statemovement.currentLock.Add(InputLock.LockLeft);
                 statemovement.currentLock.Add(InputLock.LockRight);
-                MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.TutorialStepDone);
-                MSingleton<SoundManager>.Instance.PlaySingleSfx(Sfx_Single.Aplause);
+                SoundManager.Instance.PlaySingleSfx(Sfx_Single.TutorialStepDone);
+                SoundManager.Instance.PlaySingleSfx(Sfx_Single.Aplause);
                 break;
             case TutorialStep.SwipeLeft:
                 statemovement.currentLock.Clear();

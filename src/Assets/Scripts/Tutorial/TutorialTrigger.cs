@@ -18,7 +18,7 @@ public class TutorialTrigger : BaseInteractiveObject
 
     public override void Consume()
     {
-        MSingleton<TutorialManager>.Instance.ActivateTutorialStep(id);
+        TutorialManager.Instance.ActivateTutorialStep(id);
         Deactivate();
     }
 

@@ -11,7 +11,7 @@ public class EnviroTriger : MonoBehaviour {
     }
 
     private void OnQualityChanged() {
-        if (MSingleton<QualityManager>.Instance.curerentQualityProfile == QualityProfile.High) {
+        if (QualityManager.Instance.curerentQualityProfile == QualityProfile.High) {
             foreach (var r in qualityProfiledObjecrs) {
                 r.enabled = true;
             }
@@ -24,9 +24,9 @@ public class EnviroTriger : MonoBehaviour {
 
     private void OnTriggerEnter(Collider other) {
         if (other.tag == "Activator") {
-            if (MSingleton<Fasade>.Instance.powerupManager.isPowerupActivated(PowerupType.Jet) ||
-                MSingleton<Fasade>.Instance.powerupManager.isPowerupActivated(PowerupType.SpeedBoost) ||
-                MSingleton<Fasade>.Instance.powerupManager.isPowerupActivated(PowerupType.StartBoost))
+            if (Fasade.Instance.powerupManager.isPowerupActivated(PowerupType.Jet) ||
+                Fasade.Instance.powerupManager.isPowerupActivated(PowerupType.SpeedBoost) ||
+                Fasade.Instance.powerupManager.isPowerupActivated(PowerupType.StartBoost))
                 return;
 
             if (_current) {

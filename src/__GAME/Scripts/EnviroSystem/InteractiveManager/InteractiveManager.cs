@@ -90,7 +90,7 @@ public class InteractiveManager : MonoBehaviour, IProgressionObject
             return FreeBlock(InteractiveBlockType.Powerup) ?? FreeBlock(InteractiveBlockType.Coins);
         }
 
-        if (_runTime >= _nextUniqueItemTime && MSingleton<SkinManager>.Instance.IsAnyUniqueSkinAvailableToUnlock()
+        if (_runTime >= _nextUniqueItemTime && SkinManager.Instance.IsAnyUniqueSkinAvailableToUnlock()
             && Random.Range(0, 100) < RemoteData.UNIQUE_ITEM_CHANCE)
         {
             _nextUniqueItemTime = _runTime + RemoteData.UNIQUE_ITEM_COOLDOWN;

@@ -30,7 +30,7 @@ public class Coin : BaseInteractiveObject
 
     public override void Consume()
     {
-        MSingleton<SoundManager>.Instance.PlaySfxSeqence(Sfx_Sequence.Reward, 1f);
+        SoundManager.Instance.PlaySfxSeqence(Sfx_Sequence.Reward, 1f);
         Fasade.Instance.fxController.CreateCoinFx(transform.position);
         Fasade.Instance.sesionStats.AddCoins(1);
         Deactivate();

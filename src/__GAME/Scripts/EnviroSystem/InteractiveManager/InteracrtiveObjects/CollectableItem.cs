@@ -20,10 +20,10 @@ public class CollectableItem : BaseInteractiveObject
                 visible = stats.GetNextLetter() != null;
                 break;
             case CollectableItemType.Lolipop:
-                visible = MSingleton<WeeklyChallengeManager>.Instance.isChallengeAvailable && Random.Range(0, 100) < RemoteData.LOLIPOP_CHANCE;
+                visible = WeeklyChallengeManager.Instance.isChallengeAvailable && Random.Range(0, 100) < RemoteData.LOLIPOP_CHANCE;
                 break;
             case CollectableItemType.UniqueSkinPart:
-                visible = MSingleton<SkinManager>.Instance.IsAnyUniqueSkinAvailableToUnlock();
+                visible = SkinManager.Instance.IsAnyUniqueSkinAvailableToUnlock();
                 break;
         }
         gameObject.SetActive(visible);
@@ -55,11 +55,11 @@ public class CollectableItem : BaseInteractiveObject
                 fx.CreateCollectPowerupFx(transform.position);
                 break;
             case CollectableItemType.UniqueSkinPart:
-                stats.OnUniqueSkinPartCollected(MSingleton<SkinManager>.Instance.GetRandomUniqueSkinCurrencyShortcode(), 1);
+                stats.OnUniqueSkinPartCollected(SkinManager.Instance.GetRandomUniqueSkinCurrencyShortcode(), 1);
                 fx.CreateCollectPowerupFx(transform.position);
                 break;
             case CollectableItemType.Portal:
-                MSingleton<SubwayController>.Instance.StartTeleport();
+                SubwayController.Instance.StartTeleport();
                 break;
         }
         Deactivate();
