@@ -20,7 +20,7 @@ public class AvatarPreviewController : MSingleton<AvatarPreviewController>
                 Destroy(_currentPreview);
             }
 
-            _currentPreview = Instantiate<GameObject>(choosedSkinDataStatic.prefab, transform);
+            _currentPreview = Instantiate(choosedSkinDataStatic.prefab, transform);
             _currentPreview.transform.localEulerAngles = Vector3.zero;
             _currentPreview.transform.localPosition = Vector3.zero;
             previewCamera.enabled = true;

@@ -73,9 +73,9 @@ public class SubPanelHallOfFame : MonoBehaviour
     {
         yield return new WaitForSeconds(0.2f);
         float elapsedTime = 0.0f;
-        while (elapsedTime < 0.15f)
+        while (elapsedTime < ConstData.LEADERBOARD_ALPHA_ANIMATION_TIME)
         {
-            canvas.alpha = Mathf.Lerp(0, 1, (elapsedTime / 0.15f));
+            canvas.alpha = Mathf.Lerp(0, 1, (elapsedTime / ConstData.LEADERBOARD_ALPHA_ANIMATION_TIME));
             elapsedTime += Time.deltaTime;
             yield return null;
         }

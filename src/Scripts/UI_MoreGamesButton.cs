@@ -15,7 +15,7 @@ public class UI_MoreGamesButton : MonoBehaviour
         if (button == null)
             Debug.LogError("Mute button - there is no Button");
         else
-            button.onClick.AddListener(new UnityEngine.Events.UnityAction(OnButtoOpen));
+            button.onClick.AddListener(OnButtoOpen);
 
         _url = url;
         banner.sprite = bannerImage;

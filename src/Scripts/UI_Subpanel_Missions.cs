@@ -36,10 +36,10 @@ public class UI_Subpanel_Missions : MonoBehaviour
                 }
             }
 
-            float programs = (int)((completed / total) * 100);
-            bar.fillAmount = programs / 100;
+            float percent = (int)((completed / total) * 100);
+            bar.fillAmount = percent / 100;
 
-            precentLabel.text = programs + "%";
+            precentLabel.text = percent + "%";
 
             currentMiltipler.text = ("x" + (GameData.Instance.MissionMultiplayer.Value + 1));
             nextMiltipler.text = "x" + (GameData.Instance.MissionMultiplayer.Value + 2);

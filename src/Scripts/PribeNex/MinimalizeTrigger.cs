@@ -22,7 +22,7 @@ public class MinimalizeTrigger : MonoBehaviour
         else
         {
             _isPaused = false;
-            if ((System.DateTime.Now - _pauseTime).TotalMinutes > 30)
+            if ((System.DateTime.Now - _pauseTime).TotalMinutes > ConstData.MINIMALIZE_TRIGGER_RESTART_TIME)
             {
                 Fasade.Instance.gamePlayManager.ReloadGame();
             }

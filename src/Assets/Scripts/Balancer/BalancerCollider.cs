@@ -12,9 +12,8 @@ public class BalancerCollider : MonoBehaviour {
             switch (o.Type)
             {
                 case InteractiveObjectType.Obstacle:
-                    Obstacle obstacle = o as Obstacle;
                     //Simulatio that player jumps estimated time
-                    obstacle.Destroy();
+                    o.Destroy();
                     break;
                 case InteractiveObjectType.Coin:
                     o.Consume();

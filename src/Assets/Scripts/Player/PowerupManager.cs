@@ -23,8 +23,7 @@ public class PowerupManager : MonoBehaviour {
 
     public bool isPowerupActivated(PowerupType type)
     {
-        var count = currentPowerups.Count(o => o.Type == type);
-        return count > 0;
+        return currentPowerups.Count(o => o.Type == type) > 0;
     }
 
     void Awake()

@@ -59,7 +59,7 @@ public class SesionStats : MonoBehaviour
             if (Distance >= _nextDistanceCheck)
             {
                 _nextDistanceCheck += 2;
-                AddScore(1);
+                AddScore(ConstData.SCORE_DISTANCE);
             }
         }
 
@@ -310,7 +310,7 @@ public class SesionStats : MonoBehaviour
             _scoreMultiplerInGame.Reset(1);
             _currentScoreMultipler.Reset(1);
             _currentCoinMultipler.Reset(1);
-            _reviveCost.Reset(1);
+            _reviveCost.Reset(ConstData.INITIAL_REVIVE_COST);
 
             _revivesByVdoAdInSession = 0;
 

@@ -324,8 +324,6 @@ public class SkinManager : MSingleton<SkinManager>
 
     public SkinData GetCurrentSkinData()
     {
-        SkinData data = implementedSkins.SingleOrDefault(o => o.skinID == skinContainer.skinID);
-
-        return data;
+        return implementedSkins.SingleOrDefault(o => o.skinID == skinContainer.skinID);
     }
 }

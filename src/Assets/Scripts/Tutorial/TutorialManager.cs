@@ -14,7 +14,7 @@ public class TutorialManager : MSingleton<TutorialManager>
     public override void Awake()
     {
         base.Awake();
-        IS_IN_TUTORIAL = PlayerPrefs.GetInt("IS_IN_TUTORIAL_2",1)==1?true:false;
+        IS_IN_TUTORIAL = PlayerPrefs.GetInt("IS_IN_TUTORIAL_2",1)==1;
     }
 
     private void Start()
