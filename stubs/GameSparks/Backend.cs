@@ -70,39 +70,39 @@ namespace GameSparks
             return Error("@class", "UNKNOWN_REQUEST");
         }
 
-        static JsonObject LogEvent(Record r, string key, JsonObject a)
+        static JsonObject LogEvent(Record r, string key, JsonObject request)
         {
             switch (key)
             {
-                case "BUY_ITEM": return BuyItem(r, (string)a["shortCode"], (int)a["amount"], (int)a["currencyType"]);
+                case "BUY_ITEM": return BuyItem(r, (string)request["shortCode"], (int)request["amount"], (int)request["currencyType"]);
                 case "CONSUME_ITEM":
-                    Add(r, (string)a["shortCode"], -Math.Min((int)a["amount"], Amount(r.inventory, (string)a["shortCode"])));
+                    Add(r, (string)request["shortCode"], -Math.Min((int)request["amount"], Amount(r.inventory, (string)request["shortCode"])));
                     return Save(r, Balance(r));
                 case "CONSUME_CURRENCY":
-                    if (r.tokens < (int)a["tokens"] || r.coins < (int)a["coins"]) return Error("currency", "INSUFFICIENT_FUNDS");
-                    r.tokens -= (int)a["tokens"];
-                    r.coins -= (int)a["coins"];
+                    if (r.tokens < (int)request["tokens"] || r.coins < (int)request["coins"]) return Error("currency", "INSUFFICIENT_FUNDS");
+                    r.tokens -= (int)request["tokens"];
+                    r.coins -= (int)request["coins"];
                     return Save(r, Balance(r));
-                case "CLAIM_BONUS": return ClaimBonus(r, (string)a["code"]);
+                case "CLAIM_BONUS": return ClaimBonus(r, (string)request["code"]);
                 case "MYSTERY_BOX_REWARD":
-                    MysteryBoxRewardRow reward = Data.mysteryBoxRewards.SingleOrDefault(o => o.gsID == (string)a["gsID"]);
+                    MysteryBoxRewardRow reward = Data.mysteryBoxRewards.SingleOrDefault(o => o.gsID == (string)request["gsID"]);
                     if (reward == null) return Error("gsID", "UNKNOWN_REWARD");
-                    Add(r, reward.price_code, reward.amount * ((int)a["doubled"] == 1 ? 2 : 1));
+                    Add(r, reward.price_code, reward.amount * ((int)request["doubled"] == 1 ? 2 : 1));
                     return Save(r, Balance(r));
                 case "ACHIEVEMENT_REWARD":
-                    r.tokens += (int)a["tokens"];
+                    r.tokens += (int)request["tokens"];
                     return Save(r, Balance(r));
                 case "SAVE_ACHIEVEMENTS":
-                    r.achievements = (string)a["achievements"];
+                    r.achievements = (string)request["achievements"];
                     return Save(r, new JsonObject());
                 case "SKIP_MISSION":
-                    if (r.coins < (int)a["price"]) return Error("currency", "INSUFFICIENT_FUNDS");
-                    r.coins -= (int)a["price"];
+                    if (r.coins < (int)request["price"]) return Error("currency", "INSUFFICIENT_FUNDS");
+                    r.coins -= (int)request["price"];
                     return Save(r, Balance(r));
                 case "ADD_ADDITIONAL_CURRENCY":
-                    r.additional[(string)a["shortCode"]] = Amount(r.additional, (string)a["shortCode"]) + (int)a["amount"];
+                    r.additional[(string)request["shortCode"]] = Amount(r.additional, (string)request["shortCode"]) + (int)request["amount"];
                     return Save(r, Balance(r));
-                case "UNLOCK_UNIQUE_CHARACTER": return UnlockUniqueCharacter(r, (string)a["shortCode"], (int)a["amount"], (string)a["currency"]);
+                case "UNLOCK_UNIQUE_CHARACTER": return UnlockUniqueCharacter(r, (string)request["shortCode"], (int)request["amount"], (string)request["currency"]);
                 case "DAILY_BONUS_CHECK": return Save(r, new JsonObject { ["dailyBonus"] = DailyBonus(r) });
                 case "DAILY_BONUS_CLAIM":
                     if (!DailyBonusPending(r)) return Error("dailyBonus", "NOT_READY");
@@ -113,10 +113,10 @@ namespace GameSparks
                     r.dailyWordClaimedDay = Now / Day;
                     return Save(r, new JsonObject());
                 case "WEEKLY_CHALLENGE_NEW":
-                    r.weeklyChallenge = new WeeklyChallengeRecord { weekID = (int)a["weekID"], challenge = new ChallengeRewards { rewards = Data.weeklyChallenge } };
+                    r.weeklyChallenge = new WeeklyChallengeRecord { weekID = (int)request["weekID"], challenge = new ChallengeRewards { rewards = Data.weeklyChallenge } };
                     return Save(r, new JsonObject { ["weeklyChallenge"] = Node(r.weeklyChallenge) });
-                case "WEEKLY_CHALLENGE_LOLIPOP": return Lolipops(r, (int)a["amount"], (int)a["weekID"]);
-                case "SESSION_DONE": return SessionDone(r, (int)a["coins"], (long)a["score"]);
+                case "WEEKLY_CHALLENGE_LOLIPOP": return Lolipops(r, (int)request["amount"], (int)request["weekID"]);
+                case "SESSION_DONE": return SessionDone(r, (int)request["coins"], (long)request["score"]);
                 case "TOURNAMENT_DATA": return Save(r, new JsonObject { ["current"] = Tournament(r, 0), ["previous"] = Tournament(r, 1) });
             }
             return Error("eventKey", "UNKNOWN_EVENT");

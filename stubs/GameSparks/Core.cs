@@ -26,15 +26,15 @@ namespace GameSparks.Core
         public bool? GetBoolean(string key)
         {
             JsonValueKind kind = Kind(key);
-            return kind == JsonValueKind.True || kind == JsonValueKind.False ? node[key].GetValue<bool>() : (bool?)null;
+            return kind == JsonValueKind.True || kind == JsonValueKind.False ? node[key].GetValue<bool>() : null;
         }
 
-        public double? GetNumber(string key) { return Kind(key) == JsonValueKind.Number ? node[key].GetValue<double>() : (double?)null; }
+        public double? GetNumber(string key) { return Kind(key) == JsonValueKind.Number ? node[key].GetValue<double>() : null; }
 
         public int? GetInt(string key)
         {
             double? number = GetNumber(key);
-            return number.HasValue ? (int)number.Value : (int?)null;
+            return number.HasValue ? (int)number.Value : null;
         }
 
         public string GetString(string key) { return Kind(key) == JsonValueKind.String ? node[key].GetValue<string>() : null; }

@@ -204,7 +204,7 @@ namespace UnityEngine
                 {
                     var response = await Http.GetAsync(url);
                     string body = await response.Content.ReadAsStringAsync();
-                    return response.IsSuccessStatusCode ? (body, (string)null) : (body, ((int)response.StatusCode) + " " + response.ReasonPhrase);
+                    return response.IsSuccessStatusCode ? (body, null) : (body, ((int)response.StatusCode) + " " + response.ReasonPhrase);
                 }
                 catch (Exception e) { return ("", e.Message); }
             });

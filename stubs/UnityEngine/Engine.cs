@@ -75,7 +75,7 @@ namespace UnityEngine
             Time.Advance(FrameTime);
             var actions = posted.ToList();
             posted.Clear();
-            actions.ForEach(a => Guard(a));
+            actions.ForEach(Guard);
             RunStarts();
             Broadcast("FixedUpdate");
             Triggers();
