@@ -1,6 +1,5 @@
 // The engine's part of a running game: settings applied, scenes registered, the typed commands carried out frame by frame.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;

@@ -1,5 +1,3 @@
-using System.Linq;
-using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
